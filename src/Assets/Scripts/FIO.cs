@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+//フェードイン・アウトの共通処理。呼び出し側のStartCoroutineで回す。
+public static class FIO
+{
+	//画像のアルファを sec 秒かけて 0→1(fadeIn) / 1→0 にする。
+	public static IEnumerator Img (Image img, bool fadeIn, float sec)
+	{
+		img.enabled = true;
+		for (float t = 0; t < 1; ) {
+			t = Mathf.Min (1, t + Time.deltaTime / sec);
+			img.color = Alpha (img.color, fadeIn ? t : 1 - t);
+			yield return null;
+		}
+	}
+
+	//テキストのアルファを sec 秒かけて 0→1(fadeIn) / 1→0 にする。
+	public static IEnumerator Tex (Text tex, bool fadeIn, float sec)
+	{
+		tex.enabled = true;
+		for (float t = 0; t < 1; ) {
+			t = Mathf.Min (1, t + Time.deltaTime / sec);
+			tex.color = Alpha (tex.color, fadeIn ? t : 1 - t);
+			yield return null;
+		}
+	}
+
+	//テキストを一瞬白く光らせ、sec 秒かけて元の色に戻す。
+	public static IEnumerator Shine (Text tex, float sec)
+	{
+		Color baseColor = tex.color;
+		for (float t = 0; t < 1; ) {
+			t = Mathf.Min (1, t + Time.deltaTime / sec);
+			tex.color = Color.Lerp (Color.white, baseColor, t);
+			yield return null;
+		}
+	}
+
+	//パネルを sec 秒かけて開く(open) / 閉じる。yOnly なら縦方向だけ伸縮する。
+	public static IEnumerator Scale (RectTransform rect, bool open, float sec, bool yOnly)
+	{
+		for (float t = 0; t < 1; ) {
+			t = Mathf.Min (1, t + Time.deltaTime / sec);
+			float s = open ? t : 1 - t;
+			rect.localScale = new Vector3 (yOnly ? rect.localScale.x : s, s, 1);
+			yield return null;
+		}
+	}
+
+	static Color Alpha (Color c, float a)
+	{
+		c.a = a;
+		return c;
+	}
+}

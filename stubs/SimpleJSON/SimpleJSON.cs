@@ -22,6 +22,8 @@ namespace SimpleJSON
 	{
 		enum Kind { Lazy, Object, Array, String, Number, Bool, Null }
 
+		static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
 		Kind kind;
 		string value;
 		readonly Dictionary<string, JSONNode> members = new Dictionary<string, JSONNode> ();
@@ -164,7 +166,7 @@ namespace SimpleJSON
 				sb.Append ('{');
 				for (int i = 0; i < order.Count; i++) {
 					if (i > 0) sb.Append (',');
-					sb.Append (JsonSerializer.Serialize (order [i])).Append (':');
+					sb.Append (JsonSerializer.Serialize (order [i], Options)).Append (':');
 					members [order [i]].Write (sb);
 				}
 				sb.Append ('}');
@@ -177,7 +179,7 @@ namespace SimpleJSON
 				}
 				sb.Append (']');
 				break;
-			case Kind.String: sb.Append (JsonSerializer.Serialize (value)); break;
+			case Kind.String: sb.Append (JsonSerializer.Serialize (value, Options)); break;
 			case Kind.Number:
 			case Kind.Bool: sb.Append (value); break;
 			default: sb.Append ("null"); break;

@@ -665,12 +665,12 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 	public void EmoDamage(int em,int val,bool sent){
 		bool A=(P.CapaEmotion [em] < P.EmotionDmg[em]);
 
-			if(sent){
+			{
 				string tex=null;
 				if(val<0){tex=Pname+"的"+EmoName[em]+"稍微平复了。";P.EmotionDmg[em]=Mathf.Max(0,P.EmotionDmg[em]+val);}
 				else {tex=Pname+"の心に"+EmoName[em]+"が湧いた。";P.EmotionDmg[em]=Mathf.Min(P.CapaEmotion [em]+5,P.EmotionDmg[em]+val);}
 
-				SystemMessage(new string[]{tex},1.2f,4,null);
+				if(sent)SystemMessage(new string[]{tex},1.2f,4,null);
 			}
 		if (P.CapaEmotion [em] < P.EmotionDmg[em] == A)return;
 			bool[] f=new bool[4];

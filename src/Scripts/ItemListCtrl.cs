@@ -306,7 +306,7 @@ public class ItemListCtrl : MonoBehaviour
 		switch (sk.Effect)
 		{
 		case Sk_P.emo_heal:
-			captionT[0] = EmoT[sk.Val_int] + "を" + sk.Val_flo + "回復";
+			captionT[0] = EmoT[PL.ConvertBy6(sk.Val_int)[0]] + "を" + sk.Val_flo + "回復";
 			break;
 		case Sk_P.heal:
 			captionT[0] = PL.ParaName[sk.Val_int] + "の" + UnityBuiltins.parseInt(sk.Val_flo * 100) + "%HP回復";
@@ -557,7 +557,7 @@ public class ItemListCtrl : MonoBehaviour
 	}
 	private int PerCost(int para, int per)
 	{
-		int num = (int)PlayerCtrl.Para[para];
+		int num = PL.GetParameter0(PlayerCtrl.Para[para]);
 		int num2 = (int)(UnityBuiltins.parseFloat(num * per) / 100f);
 		return num2;
 	}

@@ -10,7 +10,7 @@ public class EnemyList : MonoBehaviour {
         new float[]{ 1.1f, 0.9f},
         new float[]{ 1.1f, 1.3f},
         new float[]{ 1.3f, 1.1f},
-        new int[2], // Empty
+        new float[2], // Empty
         new float[]{ 1.5f, 1.5f},
     };
 

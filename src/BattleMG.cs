@@ -711,13 +711,13 @@ virtual public IEnumerator F_UniqueAction (int a)
 		sen.tex[0] = str;
 		dmg = (int)(point / 10.0f * (F.Str[P.F_Class] + F.StrGrow[P.F_Class] * PL2.FriendLV[fr] + Random.value * 5));
 		sen.tex[1] = Ename + "给" + dmg + " 点伤害！";
-		sen.sec = new float[1]{SEN.CalcSec(str)};
+		sen.sec = new float[2]{SEN.CalcSec(str), 0.8f};
 		SEN.Stack(sen);
 		yield return new WaitForSeconds(0.4f);
 		E_Damage(dmg);
 		
 	} else if (t == Sk_P.heal) {
-		if (PL.MHP == P.PM[4]) {
+		if (PL.HP == P.PM[4]) {
 			CancelAction(false);
 			yield break;
 		}
@@ -741,7 +741,7 @@ virtual public IEnumerator F_UniqueAction (int a)
 			yield break;
 		}
 		StartCoroutine(P.Reduce(1, point));
-		sen.tex[0] = str;
+		sen.tex = new string[1]{str};
 		sen.sec = new float[1]{SEN.CalcSec(str)};
 		SEN.Stack(sen);
 		

@@ -207,6 +207,7 @@ namespace UnityEngine
 		/// an IEnumerator method is started as a coroutine; a method that needs a parameter is not called without one.</summary>
 		void SendMessage (string methodName, object value, SendMessageOptions options, bool hasValue)
 		{
+			if (!activeInHierarchy) return;	// messages are not sent to inactive objects
 			bool received = false;
 			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour> ().ToArray ()) {
 				if (mb.destroyed) continue;

@@ -90,8 +90,9 @@ public static partial class Scenes
 			mg.slotImg [i] = Add<Image> ("Slot" + i, mg.transform, 0, 300 - 90 * i);
 			mg.slot [i] = mg.slotImg [i].rectTransform;
 			mg.slotButton [i] = mg.slot [i].gameObject.AddComponent<Button> ();
-			Label ("Label", mg.slot [i], -60, 0, "记忆" + (i + 1));
+			Label ("Label", mg.slot [i], -60, 0, "记忆" + (i + 1)).color = new Color (0.8f, 0.8f, 0.8f, 0);
 			mg.slotHN [i] = Label ("HandleName", mg.slot [i], 60, 0);
+			mg.slotHN [i].color = mg.slotImg [i].color = new Color (0.8f, 0.8f, 0.8f, 0);	// slots show only on a choice
 		}
 		mg.slotCol = new[] { new Color (0.8f, 0.8f, 0.8f, 1), new Color (1, 0.9f, 0.5f, 1), new Color (0.5f, 0.5f, 0.5f, 1) };
 		mg.comment = new[] { Label ("Comment0", mg.transform, 0, -40), Label ("Comment1", mg.transform, 0, -80) };

@@ -66,7 +66,7 @@ public class R_SkyMG : MonoBehaviour
 			while (Input.touchCount >= 1)
 			{
 				yield return null;
-	 			if (Input.touches[0].phase == TouchPhase.Stationary)
+	 			if (Input.touchCount >= 1 && Input.touches[0].phase == TouchPhase.Stationary)
 				{
 					float time =0;
  					while (Input.touches[0].phase == TouchPhase.Stationary)

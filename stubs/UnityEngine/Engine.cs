@@ -118,6 +118,7 @@ namespace UnityEngine
 				co.resumeAt = -1;
 				co.waitFor = null;
 				Advance (co);
+				if (!co.done) { running.Remove (co); running.Add (co); }	// next frame, Unity resumes in the order of the yields
 			}
 			running.RemoveAll (c => c.done);
 			foreach (KeyValuePair<Object, double> d in destroys.ToArray ())

@@ -26,9 +26,10 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition;
 
-		public static bool GetMouseButton (int button) { return button == 0 && held; }
-		public static bool GetMouseButtonDown (int button) { return button == 0 && down; }
-		public static bool GetMouseButtonUp (int button) { return button == 0 && up; }
+		// A touch also acts as the left mouse button (Unity's Input.simulateMouseWithTouches, on by default).
+		public static bool GetMouseButton (int button) { return button == 0 && (held || touchList.Exists (t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)); }
+		public static bool GetMouseButtonDown (int button) { return button == 0 && (down || touchList.Exists (t => t.phase == TouchPhase.Began)); }
+		public static bool GetMouseButtonUp (int button) { return button == 0 && (up || touchList.Exists (t => t.phase == TouchPhase.Ended)); }
 		public static bool GetKey (KeyCode key) { return keys.Contains (key); }
 		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
 		public static int touchCount { get { return touchList.Count; } }
@@ -55,7 +56,7 @@ namespace UnityEngine
 		public static void SetTouch (Touch? touch)
 		{
 			touchList.Clear ();
-			if (touch.HasValue) touchList.Add (touch.Value);
+			if (touch.HasValue) { touchList.Add (touch.Value); mousePosition = touch.Value.position; }
 		}
 
 		internal static void EndFrame ()

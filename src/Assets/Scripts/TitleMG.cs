@@ -479,6 +479,7 @@ public class TitleMG : MonoBehaviour
     public virtual void SetName()
     {
         Image a = HN.GetComponent<Image>();
+        HNinputfield.text = Regex.Replace(HNinputfield.text, "[^a-zA-Z0-9]", string.Empty);
 
         if (HNinputfield.text == string.Empty)
         {
@@ -488,7 +489,6 @@ public class TitleMG : MonoBehaviour
             return;
         }
 
-        HNinputfield.text = Regex.Replace(HNinputfield.text, "[^a-zA-Z0-9]", string.Empty);
         input = true;
         a.color = new Color(1, 1, 1, 0.9f);
         a.fillCenter = true;

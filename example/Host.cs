@@ -166,11 +166,11 @@ public class Host
 		f.text = text;
 	}
 
-	/// <summary>The texts a person sees: active, enabled, not transparent and not empty; top to bottom.</summary>
+	/// <summary>The texts a person sees: active, enabled, not transparent, not scaled to nothing and not empty; top to bottom.</summary>
 	public static List<string> Texts ()
 	{
 		return Engine.SceneObjects ().Where (g => g.activeInHierarchy).Select (g => g.GetComponent<Text> ())
-			.Where (t => t != null && t.enabled && t.color.a > 0.01f && !string.IsNullOrWhiteSpace (t.text))
+			.Where (t => t != null && t.enabled && t.color.a > 0.01f && !string.IsNullOrWhiteSpace (t.text) && t.transform.lossyScale.y != 0)
 			.OrderByDescending (t => Math.Round (t.transform.position.y)).ThenBy (t => t.transform.position.x)
 			.Select (t => "[" + t.name + "] " + t.text.Replace ("\n", " / ")).ToList ();
 	}

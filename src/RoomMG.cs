@@ -89,7 +89,7 @@ public class RoomMG : MonoBehaviour
 
 	public void Draw()
 	{
-		bool[] arr = PR.ShopItem3_Nui;
+		bool[] arr = (bool[])PR.ShopItem3_Nui.Clone ();
 		while(arr[0] || arr[1] || arr[2] || arr[3] || arr[4] || arr[5]){
 
 			for(int i=0;i<arr.Length;i++){

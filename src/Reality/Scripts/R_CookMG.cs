@@ -198,7 +198,7 @@ using Boo.Lang.Runtime;
 				break;
 				
 			case 1:
-				name = "『" + RandomOne.Str(seas.Taste).Replace("$F", name) + "完成了!";
+				name = "『" + RandomOne.Str(seas.Taste).Replace("$F", name) + "』完成了!";
 				break;
 				
 			case 0:
@@ -221,7 +221,6 @@ using Boo.Lang.Runtime;
 				
 				break;
 		}
-		PR.Motivation = (int)(PR.Motivation + motiv);
 		
 		//調味料正常使用終了メッセージ
 		if(shortFlg){	//使い切り判定
@@ -248,6 +247,7 @@ using Boo.Lang.Runtime;
 		yield return new WaitForSeconds(.8f);
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		//食べた後のやる気に対するコメント
 		int motiStr = 0;
@@ -298,22 +298,27 @@ using Boo.Lang.Runtime;
 		
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		StartCoroutine( cookT.Draw("一点都没剩",.5f) );
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		StartCoroutine( cookT.Draw("惨烈得跟被烧光的草原一样。",.5f) );
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		StartCoroutine( cookT.Draw("清掉瓦砾，甚至没有闲心去哀悼战场的遗骸",.5f) );
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		StartCoroutine( cookT.Draw("在埋头于严肃地收拾残局的时候",.5f) );
 		/////クリック待ち
 		while( !Input.GetMouseButtonDown(0) )yield return null;
+		yield return null;
 		
 		StartCoroutine( cookT.Draw("已经不知不觉到了深夜……",.5f) );
 		/////クリック待ち

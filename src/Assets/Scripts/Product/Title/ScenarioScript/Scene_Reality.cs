@@ -127,7 +127,7 @@ public virtual IEnumerator Start()
             case "CLEAR":
                 ClearText ();
                 break;
-            case "END":
+            case "ENDING":
                 noEvent = true;
                 break;
             default:
@@ -288,6 +288,7 @@ public virtual IEnumerator ParameterUpText(bool real) {
     //テキスト（地獄
     text[4].text = "　　　　　　　　……感觉上。";
     } else {
+        line = 0;
         GameObject obj = Instantiate(Resources.Load("DataList/Reality/RealItemList")) as GameObject;
         ShopItemList List = obj.GetComponent<ShopItemList>();
         yield return null;yield return null;

@@ -304,6 +304,7 @@ public class R_LetterSubMG : MonoBehaviour
 			yield return null;
 				string[] d = JsDataManager.CalcDate (PRs.Day);
 				Name [slot].text = d [0] + "/" + d [1] + "　房间";
+			Ps.Id = P2s.Id = PRs.Id = G.UsingSlot;
 			yield return null;
 
 			while (!Input.GetMouseButtonDown (0))

@@ -175,7 +175,7 @@ public virtual void Back(){
 		for(int i=0;i<Ids.Length;i++){
 
 			if(!rest[i]){
-				int j=UnityEngine.Random.Range(1,list.Count);
+				int j=UnityEngine.Random.Range(0,list.Count);
 				Ids[i]=list[j];
 
 			}

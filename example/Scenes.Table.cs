@@ -35,7 +35,7 @@ public static partial class Scenes
 			Button b = mg.But [i].gameObject.AddComponent<Button> ();
 			mg.ButT [i] = Label ("Button" + i, mg.But [i].transform, 0, 0, label [i]);
 			if (i < 5) mg.Rects [i] = mg.But [i].rectTransform;
-			if (i < 4 || i > 4) {
+			if (i != 4) {
 				b.interactable = false;
 				mg.ButT [i].color = new Color (1, 1, 1, 0);
 			}

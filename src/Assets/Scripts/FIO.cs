@@ -8,23 +8,13 @@ public static class FIO
 	//画像のアルファを sec 秒かけて 0→1(fadeIn) / 1→0 にする。
 	public static IEnumerator Img (Image img, bool fadeIn, float sec)
 	{
-		img.enabled = true;
-		for (float t = 0; t < 1; ) {
-			t = Mathf.Min (1, t + Time.deltaTime / sec);
-			img.color = Alpha (img.color, fadeIn ? t : 1 - t);
-			yield return null;
-		}
+		return Fade (img, fadeIn, sec);
 	}
 
 	//テキストのアルファを sec 秒かけて 0→1(fadeIn) / 1→0 にする。
 	public static IEnumerator Tex (Text tex, bool fadeIn, float sec)
 	{
-		tex.enabled = true;
-		for (float t = 0; t < 1; ) {
-			t = Mathf.Min (1, t + Time.deltaTime / sec);
-			tex.color = Alpha (tex.color, fadeIn ? t : 1 - t);
-			yield return null;
-		}
+		return Fade (tex, fadeIn, sec);
 	}
 
 	//テキストを一瞬白く光らせ、sec 秒かけて元の色に戻す。
@@ -49,9 +39,15 @@ public static class FIO
 		}
 	}
 
-	static Color Alpha (Color c, float a)
+	static IEnumerator Fade (Graphic g, bool fadeIn, float sec)
 	{
-		c.a = a;
-		return c;
+		g.enabled = true;
+		for (float t = 0; t < 1; ) {
+			t = Mathf.Min (1, t + Time.deltaTime / sec);
+			Color c = g.color;
+			c.a = fadeIn ? t : 1 - t;
+			g.color = c;
+			yield return null;
+		}
 	}
 }

@@ -141,7 +141,7 @@ public class DayTests : GameTest
 		Assert.Equal ("Dream", Scene);
 		JsPlayer p = P;
 		JsPlayerSub p2 = P2;
-		Assert.Equal (new[] { 2, 4, 4 }, new[] { p2.MG, p2.PillowCard, p2.CapaBelongings });
+		Assert.Equal (new[] { 2, -1, 5 }, new[] { p2.MG, p2.PillowCard, p2.CapaBelongings });	// the night took card 4
 		Assert.Equal (" ", R.DeadText);
 		Assert.Equal (20, p.DreamTime);
 		Assert.Equal (p.MHP, p.HP);

@@ -36,7 +36,7 @@ public class TitleEventTests : GameTest
 		Host.Start ("Title");
 		Do ("wait 0.5", "press 0 0", "release", "wait 3", "type Input0 山田", "call PreTitle.SetName 0", "type Input1 花子",
 			"call PreTitle.SetName 1", "type Input2 abc", "call PreTitle.SetName 2", "call PreTitle.NameDicide", "wait 5");
-		Assert.Matches ("scene: Reality|no scene named Reality", Output);
+		Assert.Contains ("== scene: Reality", Output);
 		JsGlobalInfo g = JsDataManager.LoadGlobalInfo ();
 		Assert.Equal ("山田花子", g.FamilyName + g.FirstName);
 		Assert.Equal ("abc", PR (0).HandleName);
@@ -108,7 +108,7 @@ public class TitleEventTests : GameTest
 		TouchText (5);
 		Assert.Contains ("[Line0] 橘子的香味留在了房间里。", Texts);
 		TouchText (5);
-		Assert.Matches ("scene: Reality|no scene named Reality", Output);
+		Assert.Contains ("== scene: Reality", Output);
 		Assert.Equal ("EVENT", PR (0).DeadText);
 		Assert.Equal (6, P2 (0).MG);
 	}
@@ -123,7 +123,7 @@ public class TitleEventTests : GameTest
 		Assert.Equal ("R_Sky", Scene);
 		Do ("touch 0 0 1.5");
 		Assert.DoesNotContain ("Exception", Output);
-		Assert.Matches ("scene: R_Room|no scene named R_Room", Output);
+		Assert.Contains ("== scene: R_Room", Output);
 	}
 
 	// R23
@@ -237,7 +237,7 @@ public class TitleEventTests : GameTest
 		Assert.Equal (1, JsDataManager.LoadPlayer (0).EventTimeline);
 		TouchText (5);
 		Do ("wait 1");
-		Assert.Matches ("scene: D_Guide|no scene named D_Guide", Output);
+		Assert.Contains ("== scene: D_Guide", Output);
 		Assert.Equal (4, P2 (0).MG);
 		Assert.Equal (0, JsDataManager.LoadPlayer (0).EventTimeline);
 	}

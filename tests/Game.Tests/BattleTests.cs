@@ -144,7 +144,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void D11_UseThrowAndSortItems ()
 	{
-		SeedNight (1, (p, p2) => { p.HP = 6; p.Belongings = new[] { 8, 0, 10, 13, 0, 0, 0, 0, 0, 0, 0 }; });
+		SeedNight (1, (p, p2) => { p.HP = 6; p.Belongings = new[] { 8, 0, 10, 13, 9, 0, 0, 0, 0, 0, 0 }; });
 		Start (2);
 		UseItem (0, 3);
 		Saw ("5 回复了！");
@@ -154,12 +154,12 @@ public class BattleTests : GameTest
 		Saw ("那个不能扔掉。");
 		UseItem (3, 3, "Throw");
 		Saw ("旧车票 被扔掉了。");
-		Do ("tap", "wait 1", "call ItemListCtrl.Cancel");
+		Do ("tap", "wait 1", "call ItemListCtrl.Sort", "call ItemListCtrl.Cancel");
 		Watch (2);
 		JsPlayer p = P;
 		Assert.Equal (11, p.HP);
 		Assert.Equal (10, p.DP);
-		Assert.Equal (new int[11], p.Belongings);
+		Assert.Equal (new[] { 9, 0, 0, 0, 0, 0 }, p.Belongings.Take (6));
 	}
 
 	[Fact]

@@ -6,17 +6,19 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The night's battles, items, skills, friends and shops (night 3: DataList/ItemVoiceList3, EnemyList3, Ly/Map3_0,
-// EventDrama/D3_0, S91, S94, B60), each through the example's "Dream" scene; then the rules these rest on.
+// The night's battles, items, skills, friends and shops (night 2 on its shadow lane 1, where every step meets an enemy:
+// DataList/ItemVoiceList2, EnemyList2, Ly/Map2_1, EventDrama/D2_2, S91, S94, B60), each through the example's "Dream"
+// scene; then the rules these rest on.
 public class BattleTests : GameTest
 {
 	readonly List<string> seen = new List<string> ();
 
-	/// <summary>Slot 0 on night 3 with six pockets, in scene part mg (1 field, 2 drama, 3 battle), edited.</summary>
+	/// <summary>Slot 0 on night 2, lane 1, with six pockets, in scene part mg (1 field, 2 drama, 3 battle), edited.</summary>
 	static void SeedNight (int mg, Action<JsPlayer, JsPlayerSub> edit)
 	{
 		Seed (0, mg, (p, r, p2) => {
-			p2.Layer = 3;
+			p2.Layer = 2;
+			p2.Lane = 1;
 			p2.CapaBelongings = 6;
 			p2.EnemyId = 0;
 			edit (p, p2);
@@ -207,7 +209,7 @@ public class BattleTests : GameTest
 		Touch (3);
 		Flick ("right", 4);
 		int bought = P.Belongings [1];
-		ItemList list = ((GameObject)Resources.Load ("DataList/ItemVoiceList3")).GetComponent<ItemList> ();
+		ItemList list = ((GameObject)Resources.Load ("DataList/ItemVoiceList2")).GetComponent<ItemList> ();
 		Saw (list.Id [bought].Name + "哦！（" + list.Id [bought].DP + "梦Ｐ）");
 		Saw (list.Id [bought].Name + " 到手了。");
 		Assert.Equal (30 - list.Id [bought].DP, P.DP);
@@ -248,7 +250,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void D17_BattleSeriesUntilB60 ()
 	{
-		SeedNight (2, (p, p2) => { p2.DramaId = 0; p.Confidence = 12; p.HP = p.MHP = 60; });
+		SeedNight (2, (p, p2) => { p2.DramaId = 2; p.Confidence = 12; p.HP = p.MHP = 60; });
 		Start (3);
 		Touch (3);
 		Flick ("left", 4);
@@ -265,7 +267,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void D21_FriendJoinsFightsAndLevelsUp ()
 	{
-		SeedNight (2, (p, p2) => { p2.DramaId = 0; p.Confidence = 0; p.HP = p.MHP = 60; });
+		SeedNight (2, (p, p2) => { p2.DramaId = 2; p.Confidence = 0; p.HP = p.MHP = 60; });
 		Start (3);
 		Touch (3);
 		Flick ("right", 4);

@@ -65,7 +65,7 @@ public class Host
 			case "quit": return false;
 			case "help": output.WriteLine (Help); break;
 			case "load": Engine.LoadScene (int.TryParse (a [1], out int i) ? Engine.BuildScenes [i] : a [1]); Engine.Step (); break;
-			case "press": Mouse (true, Num (a [1]), Num (a [2])); break;
+			case "press":
 			case "move": Mouse (true, Num (a [1]), Num (a [2])); break;
 			case "release": Mouse (false, Input.mousePosition.x, Input.mousePosition.y); break;
 			case "heart": Heart (); break;

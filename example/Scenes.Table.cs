@@ -3,7 +3,6 @@
 // panel that hosts the sub-panels (Resources UI/R_*SubPanel), the PC power button, and the two text boxes through
 // which the shop talks to the hosting page: "CS2JS" (the page writes "bought:<n>" into it) and "JS2CS" (the shop
 // writes "buy:<id>" into it). No page is here: nothing answers a purchase.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -63,25 +62,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>The money/date line (tag TextLayer, MoneyCtrl) and the sound player (tag SoundCt, SoundCtrl) come with
-	/// the persistent UI/R_EffectRoot that R_Room makes; a table started on its own gets that prefab, or plain ones.</summary>
+	/// the persistent UI/R_EffectRoot that R_Room makes; a table started on its own gets that prefab.</summary>
 	static void TableTextAndSoundLayers ()
 	{
-		GameObject root = Resources.Load ("UI/R_EffectRoot") as GameObject;
-		if (GameObject.FindWithTag ("TextLayer") == null && root != null) Object.Instantiate (root);
-		if (GameObject.FindWithTag ("TextLayer") == null) {
-			MoneyCtrl mon = Add<MoneyCtrl> ("TextLayer", null, 0, 520, "TextLayer");
-			mon.RM = Label ("RM", mon.transform, -200, 0);
-			mon.ZP = Label ("ZP", mon.transform, 0, 0);
-			mon.DT = Label ("Date", mon.transform, 200, 0);
-			mon.rm = mon.RM.gameObject;
-			mon.zp = mon.ZP.gameObject;
-			mon.dt = mon.DT.gameObject;
-		}
-		if (GameObject.FindWithTag ("SoundCt") == null) {
-			SoundCtrl s = Add<SoundCtrl> ("SoundCt", null, 0, 0, "SoundCt");
-			s.BGM = new[] { "清晨的房间", "梦的入口", "午后的书桌", "星空散步", "雨声" }.Select (n => Resources.Load<AudioClip> ("BGM/" + n)).ToArray ();
-			s.BGMsource = s.gameObject.AddComponent<AudioSource> ();
-			s.SEsource = s.gameObject.AddComponent<AudioSource> ();
-		}
+		if (GameObject.FindWithTag ("TextLayer") == null) Object.Instantiate (Resources.Load ("UI/R_EffectRoot"));
 	}
 }

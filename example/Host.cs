@@ -180,6 +180,6 @@ public class Host
 	{
 		List<string> keys = new List<string> { "GlobalInfo", "GlobalR" };
 		for (int s = 0; s < 4; s++) keys.AddRange (new[] { "Player" + s, "PlayerR" + s, "Player2" + s });
-		return keys.Where (PlayerPrefs.HasKey).Select (k => k + " " + PlayerPrefs.GetString (k)).ToList ();
+		return keys.Where (PlayerPrefs.HasKey).Select (k => k + " " + PlayerPrefs.GetString (k, "")).ToList ();
 	}
 }

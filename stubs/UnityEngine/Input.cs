@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		static bool held, down, up;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode> ();
-		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode> ();
 		static readonly List<Touch> touchList = new List<Touch> ();
 
 		public static Vector3 mousePosition;
@@ -31,10 +30,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown (int button) { return button == 0 && (down || touchList.Exists (t => t.phase == TouchPhase.Began)); }
 		public static bool GetMouseButtonUp (int button) { return button == 0 && (up || touchList.Exists (t => t.phase == TouchPhase.Ended)); }
 		public static bool GetKey (KeyCode key) { return keys.Contains (key); }
-		public static bool GetKeyDown (KeyCode key) { return keysDown.Contains (key); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray (); } }
-		public static Touch GetTouch (int index) { return touchList [index]; }
 
 		/// <summary>Host: presses (true) or releases (false) the left mouse button at a screen position.</summary>
 		public static void SetMouse (bool press, Vector3 position)
@@ -48,7 +45,7 @@ namespace UnityEngine
 		/// <summary>Host: holds (true) or lets go of (false) a key.</summary>
 		public static void SetKey (KeyCode key, bool press)
 		{
-			if (press && keys.Add (key)) keysDown.Add (key);
+			if (press) keys.Add (key);
 			if (!press) keys.Remove (key);
 		}
 
@@ -62,7 +59,6 @@ namespace UnityEngine
 		internal static void EndFrame ()
 		{
 			down = up = false;
-			keysDown.Clear ();
 			for (int i = 0; i < touchList.Count; i++) {
 				Touch t = touchList [i];
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) { touchList.RemoveAt (i--); continue; }
@@ -75,7 +71,6 @@ namespace UnityEngine
 		{
 			held = down = up = false;
 			keys.Clear ();
-			keysDown.Clear ();
 			touchList.Clear ();
 		}
 	}
@@ -89,7 +84,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Color backgroundColor = Color.black;
-		public float orthographicSize = 5f;
 
 		/// <summary>The active camera tagged MainCamera.</summary>
 		public static Camera main {
@@ -97,7 +91,5 @@ namespace UnityEngine
 		}
 
 		public Vector3 ScreenToWorldPoint (Vector3 position) { return position; }
-
-		public Vector3 WorldToScreenPoint (Vector3 position) { return position; }
 	}
 }

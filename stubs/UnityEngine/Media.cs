@@ -8,10 +8,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public class Texture : Object { public int width, height; }
-
-	public class Texture2D : Texture { }
-
 	public class Sprite : Object { }
 
 	public class Material : Object { public Color color = Color.white; }
@@ -22,9 +18,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public float time;
 		[NonSerialized] bool playing;
 
@@ -33,12 +27,6 @@ namespace UnityEngine
 		public void Play () { playing = clip != null; time = 0; }
 
 		public void Stop () { playing = false; }
-
-		public void Pause () { playing = false; }
-
-		public void UnPause () { playing = clip != null; }
-
-		public void PlayOneShot (AudioClip c) { }
 
 		public void PlayOneShot (AudioClip c, float volumeScale) { }
 	}
@@ -50,10 +38,6 @@ namespace UnityEngine
 		public readonly List<string> triggers = new List<string> ();
 
 		public void SetTrigger (string name) { triggers.Add (name); }
-
-		public void ResetTrigger (string name) { triggers.Remove (name); }
-
-		public void Play (string stateName) { }
 
 		public void Stop () { enabled = false; }
 	}
@@ -79,7 +63,6 @@ namespace UnityEngine
 
 		public void AddRelativeForce (Vector2 force, ForceMode2D mode = ForceMode2D.Force) { velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.deltaTime / mass; }
 
-		public void AddForce (Vector2 force, ForceMode2D mode) { AddRelativeForce (force, mode); }
 	}
 
 	public class Light : Behaviour
@@ -132,8 +115,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string GetString (string key) { return GetString (key, ""); }
-
 		public static string GetString (string key, string defaultValue)
 		{
 			string v;
@@ -144,15 +125,9 @@ namespace UnityEngine
 
 		public static bool HasKey (string key) { return Prefs.ContainsKey (key); }
 
-		public static void DeleteKey (string key) { Prefs.Remove (key); }
-
 		public static void DeleteAll () { Prefs.Clear (); }
 
 		public static void Save () { File.WriteAllText (path, JsonSerializer.Serialize (Prefs, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping })); }
 	}
 
-	public static class Application
-	{
-		public static string persistentDataPath { get { return Directory.GetCurrentDirectory (); } }
-	}
 }

@@ -13,24 +13,6 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute { public MultilineAttribute () { } public MultilineAttribute (int lines) { } }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute () { } public TextAreaAttribute (int min, int max) { } }
-
 	public class Object
 	{
 		[NonSerialized] internal bool destroyed;
@@ -57,8 +39,6 @@ namespace UnityEngine
 
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
-		public int GetInstanceID () { return base.GetHashCode (); }
-
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
 
 		public static void Destroy (Object obj, float t) { if (!IsNull (obj)) Engine.ScheduleDestroy (obj, t); }
@@ -75,17 +55,7 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original, Transform parent) { return Engine.Instantiate (original, parent); }
 
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Engine.Instantiate (original, null);
-			Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
-
 		public static T Instantiate<T> (T original) where T : Object { return (T)Engine.Instantiate (original, null); }
-
-		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Engine.Instantiate (original, parent); }
 
 		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof (T)); }
 
@@ -150,8 +120,6 @@ namespace UnityEngine
 			else Engine.StopCoroutinesUnder (this);
 		}
 
-		public bool CompareTag (string t) { return tag == t; }
-
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 
 		public Component AddComponent (Type type)
@@ -170,8 +138,6 @@ namespace UnityEngine
 		public T GetComponent<T> () { return (T)(object)GetComponent (typeof (T)); }
 
 		public Component GetComponent (Type type) { return components.FirstOrDefault (c => !c.destroyed && type.IsInstanceOfType (c)); }
-
-		public Component GetComponent (string type) { return components.FirstOrDefault (c => !c.destroyed && c.GetType ().Name == type); }
 
 		public T[] GetComponents<T> () { return components.Where (c => !c.destroyed).OfType<T> ().ToArray (); }
 
@@ -247,9 +213,7 @@ namespace UnityEngine
 			return Engine.SceneObjects ().FirstOrDefault (g => g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
-
-		public static GameObject FindGameObjectWithTag (string tag)
+		public static GameObject FindWithTag (string tag)
 		{
 			return Engine.SceneObjects ().FirstOrDefault (g => g.tag == tag && g.activeInHierarchy);
 		}
@@ -272,13 +236,9 @@ namespace UnityEngine
 
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public bool CompareTag (string t) { return go.tag == t; }
-
 		public T GetComponent<T> () { return go.GetComponent<T> (); }
 
 		public Component GetComponent (Type type) { return go.GetComponent (type); }
-
-		public Component GetComponent (string type) { return go.GetComponent (type); }
 
 		public T[] GetComponents<T> () { return go.GetComponents<T> (); }
 
@@ -302,8 +262,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-
-		public bool isActiveAndEnabled { get { return enabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -315,23 +273,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine_Auto (IEnumerator routine) { return StartCoroutine (routine); }
 
-		public Coroutine StartCoroutine (string methodName) { return StartCoroutine (methodName, null); }
-
-		public Coroutine StartCoroutine (string methodName, object value)
-		{
-			MethodInfo m = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			IEnumerator e = (IEnumerator)m.Invoke (this, m.GetParameters ().Length == 0 ? new object[0] : new object[] { value });
-			return Engine.StartCoroutine (this, e, methodName);
-		}
-
 		public void StopCoroutine (Coroutine routine) { Engine.StopCoroutine (this, routine); }
 
 		public void StopCoroutine (IEnumerator routine) { Engine.StopCoroutine (this, routine); }
 
 		public void StopCoroutine (string methodName) { Engine.StopCoroutine (this, methodName); }
 
-		public void StopAllCoroutines () { Engine.StopCoroutine (this, (object)null); }
-
-		public static void print (object message) { Debug.Log (message); }
 	}
 }

@@ -98,11 +98,7 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
 
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
-
 		public Vector3 up { get { return rotation * Vector3.up; } }
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler (euler); }
 
@@ -110,11 +106,10 @@ namespace UnityEngine
 
 		public void Translate (Vector3 v) { localPosition += v; }
 
-		public void Translate (float x, float y, float z) { localPosition += new Vector3 (x, y, z); }
-
 		public void LookAt (Vector3 target) { rotation = Quaternion.FromToRotation (Vector3.forward, target - position); }
 
 		public void LookAt (Transform target) { LookAt (target.position); }
+
 
 		/// <summary>Turns this object's Transform into a RectTransform, as adding a UI component does in Unity.</summary>
 		internal Transform MakeRect ()
@@ -133,20 +128,11 @@ namespace UnityEngine
 		public Vector2 sizeDelta = new Vector2 (100, 100);
 		public Vector2 anchorMin = new Vector2 (0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2 (0.5f, 0.5f);
-		public Vector2 pivot = new Vector2 (0.5f, 0.5f);
 
 		public Vector2 anchoredPosition {
 			get { return new Vector2 (localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3 (value.x, value.y, localPosition.z); }
 		}
 
-		public Rect rect { get { return new Rect (-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-	}
-
-	public struct Rect
-	{
-		public float x, y, width, height;
-
-		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 }

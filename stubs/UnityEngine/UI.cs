@@ -45,8 +45,6 @@ namespace UnityEngine.UI
 		public Type type;
 	}
 
-	public class RawImage : MaskableGraphic { public Texture texture; }
-
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
@@ -65,20 +63,13 @@ namespace UnityEngine.UI
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 	}
 
 	public class Button : Selectable { }
 
-	public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
-
-	public class Toggle : Selectable { public bool isOn; }
-
 	public class InputField : Selectable
 	{
 		public Text textComponent;
-		public int characterLimit;
 		string value = "";
 
 		public string text {

@@ -265,6 +265,7 @@ virtual public IEnumerator PlayerTurn ()
 	while (!playerEnd) {
 		if (I.itemCancel) yield break;
 		if (skillReject) yield break;		
+		if (killed) yield break;
 		yield return null;
 	}
 	

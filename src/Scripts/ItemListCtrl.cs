@@ -667,6 +667,10 @@ public class ItemListCtrl : MonoBehaviour
 	{
 		SetThought();
 		PL.SortItem();
+		for (int i = 0; i < PL.P2.CapaBelongings; i++)
+		{
+			Items[i].text = List.Id[PL.P.Belongings[i]].Name;
+		}
 	}
 	public virtual void Cancel()
 	{

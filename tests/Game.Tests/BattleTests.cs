@@ -156,7 +156,9 @@ public class BattleTests : GameTest
 		Saw ("那个不能扔掉。");
 		UseItem (3, 3, "Throw");
 		Saw ("旧车票 被扔掉了。");
-		Do ("tap", "wait 1", "call ItemListCtrl.Sort", "call ItemListCtrl.Cancel");
+		Do ("tap", "wait 1", "call ItemListCtrl.Sort");
+		Assert.Contains ("[Item0] " + Find<ItemListCtrl> ().List.Id [9].Name, Texts);
+		Do ("call ItemListCtrl.Cancel");
 		Watch (2);
 		JsPlayer p = P;
 		Assert.Equal (11, p.HP);
@@ -250,14 +252,16 @@ public class BattleTests : GameTest
 	[Fact]
 	public void D17_BattleSeriesUntilB60 ()
 	{
-		SeedNight (2, (p, p2) => { p2.DramaId = 2; p.Confidence = 12; p.HP = p.MHP = 60; });
+		SeedNight (2, (p, p2) => { p2.DramaId = 2; p.Confidence = 0; p.HP = p.MHP = 60; });
 		Start (3);
 		Touch (3);
 		Flick ("left", 4);
 		Saw ("「那……你要小心哦。」");
 		Touch (4);
-		for (int i = 0; i < 12 && !seen.Contains ("影子们散去了。"); i++) Flick ("up", 5);
-		Assert.True (seen.Count (s => s.EndsWith ("被打败了！")) >= 2);
+		for (int i = 0; i < 40 && !seen.Contains ("影子们散去了。"); i++) Flick ("up", 5);
+		Assert.True (Regex.Matches (Output, "被打败了！").Count >= 3);
+		// the enemy acts once per player action ("P" a player turn, "E" an enemy turn), in every fight of the series
+		Assert.DoesNotContain ("EE", string.Concat (Output.Split ('\n').Select (l => l.Trim ()).Where (l => l == "P" || l == "E")));
 		Saw ("影子们散去了。");
 		Touch (3);
 		Assert.Equal (new[] { 1, -1 }, new[] { P2.MG, P2.EnemyId });

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // The Reality half's day: morning report (Reality), room and parcels (R_Room), work, cooking and sleep, each through
@@ -135,16 +136,25 @@ public class DayTests : GameTest
 	{
 		SeedDay (6, (p, r, p2) => { r.Motto = new[] { 3, 8, 1 }; r.ShopItem2 [4] = true; });
 		Host.Start ("R_Room");
-		Do ("wait 1", "call RoomMG.ChosenItem 1", "wait 1", "call R_BedMG.PillowChosen 4", "call R_BedMG.Sleep", "wait 0.4");
+		Do ("wait 1", "call RoomMG.ChosenItem 1", "wait 1", "call R_BedMG.PillowChosen 4");
+		UnityEngine.Random.InitState (1);	// a draw in which the motto charm takes
+		Do ("call R_BedMG.Sleep", "wait 0.4");
 		Assert.Contains ("[Talk] 月光　约定　星空　", Texts);
-		Do ("wait 4");
+		Do ("wait 1");
+		Assert.Contains ("[Talk] 月光　约定　星空　", Texts);	// the charm took: its line stays after the shine
+		Do ("wait 3");
 		Assert.Equal ("Dream", Scene);
+		Do ("wait 3");
+		Assert.Contains ("[Line1] 脚下的路一直延伸到黑暗里。", Texts);	// the night's opening drama, with nothing of the room's effect layer left
+		Assert.DoesNotContain (Texts, t => t.StartsWith ("[RM]"));
+		Assert.Single (GameObject.FindGameObjectsWithTag ("SoundCt"));
 		JsPlayer p = P;
 		JsPlayerSub p2 = P2;
 		Assert.Equal (new[] { 2, -1, 5 }, new[] { p2.MG, p2.PillowCard, p2.CapaBelongings });	// the night took card 4
 		Assert.Equal (" ", R.DeadText);
 		Assert.Equal (20, p.DreamTime);
 		Assert.Equal (p.MHP, p.HP);
+		Assert.Equal (R.BaseHope + 1, p.Hope);	// the motto charm's +1 hope
 		Assert.Contains ("Dream:1", Output);
 	}
 

@@ -17,10 +17,11 @@ public static class FIO
 		return Fade (tex, fadeIn, sec);
 	}
 
-	//テキストを一瞬白く光らせ、sec 秒かけて元の色に戻す。
+	//テキストを一瞬白く光らせ、sec 秒かけて元の色に戻す。光った文字は透明に戻さず見えたまま残す。
 	public static IEnumerator Shine (Text tex, float sec)
 	{
 		Color baseColor = tex.color;
+		baseColor.a = 1;
 		for (float t = 0; t < 1; ) {
 			t = Mathf.Min (1, t + Time.deltaTime / sec);
 			tex.color = Color.Lerp (Color.white, baseColor, t);

@@ -50,7 +50,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>The heart flick control: Abutton with its PanelCtrl, Grect[0] the heart and [1..4] the arrows
-	/// right, up, left, down; two choice panels with their texts.</summary>
+	/// right, up, left, down; two choice panels, and their texts beside the heart (PanelCtrl scales an idle panel
+	/// to nothing but keeps its text showing at ±200).</summary>
 	static Abutton Heart (Transform parent, int sc, float y)
 	{
 		Abutton a = Add<Abutton> ("Abutton", parent, 0, y);
@@ -72,7 +73,7 @@ public static partial class Scenes
 		for (int i = 0; i < 2; i++) {
 			pn.PNimg [i] = Add<Image> ("Panel" + i, parent, 150 - 300 * i, y + 150);
 			pn.PN [i] = pn.PNimg [i].rectTransform;
-			pn.PNtex [i] = Label ("PanelText" + i, pn.PN [i], 0, 0);
+			pn.PNtex [i] = Label ("PanelText" + i, a.transform, 0, 0);
 			pn.PNtexR [i] = pn.PNtex [i].rectTransform;
 		}
 		return a;
@@ -98,7 +99,7 @@ public static partial class Scenes
 		mg.comment = new[] { Label ("Comment0", mg.transform, 0, -40), Label ("Comment1", mg.transform, 0, -80) };
 		mg.HN = Add<Image> ("HN", mg.transform).gameObject;
 		Add<Image> ("Cancel", Add<Image> ("New", mg.HN.transform).transform);
-		mg.HNinputfield = Add<InputField> ("HandleNameInput", mg.HN.transform);
+		mg.HNinputfield = Field ("HandleNameInput", mg.HN.transform, 0, 0);
 		mg.HN.SetActive (false);
 	}
 

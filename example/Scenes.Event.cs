@@ -50,7 +50,7 @@ public static partial class Scenes
 		mg.L = sun.GetComponent<Light> ();
 		mg.Sky = new GameObject ("Sky", typeof (MeshRenderer)).GetComponent<MeshRenderer> ();
 		mg.skyMat = new Material[2];
-		mg.skyGradation = new Gradient { colors = new[] { new Color (0.9f, 0.5f, 0.3f, 1), new Color (1, 0.95f, 0.85f, 1) } };
+		mg.skyGradation = new Gradient { colorKeys = new[] { new GradientColorKey (new Color (0.9f, 0.5f, 0.3f, 1), 0), new GradientColorKey (new Color (1, 0.95f, 0.85f, 1), 1) } };
 	}
 
 	/// <summary>The debug reset screen: four slots, the three number fields of the BBS table and its three

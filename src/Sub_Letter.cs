@@ -79,7 +79,7 @@ public class R_LetterSubMG : MonoBehaviour
 				Name [choice].color = Color.grey;
             if(i==12)
             {
-                if (G.RM >= 60)Name[i].color = new Color(1, 1, 0.8f, 1);
+                if (G.RM >= 80)Name[i].color = new Color(1, 1, 0.8f, 1);
                 else
                 {
                     StartCoroutine(SubT.Draw("ＲＭ不足！", 0.2f));

@@ -257,7 +257,7 @@ public class R_MessageSubMG : MonoBehaviour
 
     public virtual void Chosen(int i)
     {
-        if (this.page * this.leng + i < this.list.Count)
+        if (!this.action && this.page * this.leng + i < this.list.Count)
         {
             this.action = true;
             StartCoroutine_Auto(Trans(true));

@@ -49,11 +49,12 @@ public class R_Condition : MonoBehaviour{
 		int[] L4;
 		for (int i=0;i<f4_layer.Length;i++) {
 			//-1なら新規DramaLayerの番号取得
-			if(f4_layer[i]==-1){
-				f4_layer[i]=PL2.Layer;
+			int ly=f4_layer[i];
+			if(ly==-1){
+				ly=PL2.Layer;
 			}
 			
-			L4 = PL2.GetDramaEnd(f4_layer[i]);
+			L4 = PL2.GetDramaEnd(ly);
 			
 			//ifのように弾く。次の1つに引っかかったらその時点で抜け、全部plural無しなら最後までいく
 			if (L4[f4_dramaId[i]] == 0)
@@ -148,7 +149,7 @@ public class R_Text : MonoBehaviour {
 		StartCoroutine_Auto (Effect ());
 	}
 	public IEnumerator Effect () {
-		QT = text;
+		QT = (string[])text.Clone ();
 		//表示文書を読み換える
 		SendMessage ("ChangeText",SendMessageOptions.DontRequireReceiver);
 		yield return null;

@@ -75,7 +75,7 @@ public class _RESET:MonoBehaviour{
 		string[] S=new string[]{"Rnd","Enc","Ico"};
 
 		for (int i=0;i<3;i++) {
-			V[i] =float.Parse(input[i].text);
+			float.TryParse(input[i].text, out V[i]);
 			calc[i].text=S[i];
 		}
 		for (int i=0;i<3;i++) {

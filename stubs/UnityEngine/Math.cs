@@ -171,19 +171,28 @@ namespace UnityEngine
 		public override string ToString () { return "RGBA(" + r.ToString ("F3") + ", " + g.ToString ("F3") + ", " + b.ToString ("F3") + ", " + a.ToString ("F3") + ")"; }
 	}
 
-	/// <summary>A colour gradient: colours spaced evenly from time 0 to 1 (white when none are given).</summary>
+	/// <summary>A colour key of a gradient: its colour at a time from 0 to 1.</summary>
+	public struct GradientColorKey
+	{
+		public Color color;
+		public float time;
+
+		public GradientColorKey (Color col, float time) { color = col; this.time = time; }
+	}
+
+	/// <summary>A colour gradient: its colour keys, blended between the two keys around a time (white when there are none).</summary>
 	[Serializable]
 	public class Gradient
 	{
-		public Color[] colors = new Color[0];
+		public GradientColorKey[] colorKeys = new GradientColorKey[0];
 
 		public Color Evaluate (float time)
 		{
-			if (colors.Length == 0) return Color.white;
-			if (colors.Length == 1) return colors [0];
-			float p = Mathf.Clamp01 (time) * (colors.Length - 1);
-			int i = Mathf.Min ((int)p, colors.Length - 2);
-			return Color.Lerp (colors [i], colors [i + 1], p - i);
+			if (colorKeys.Length == 0) return Color.white;
+			int i = 0;
+			while (i < colorKeys.Length - 1 && colorKeys [i + 1].time < time) i++;
+			if (i == colorKeys.Length - 1 || time <= colorKeys [i].time) return colorKeys [i].color;
+			return Color.Lerp (colorKeys [i].color, colorKeys [i + 1].color, (time - colorKeys [i].time) / (colorKeys [i + 1].time - colorKeys [i].time));
 		}
 	}
 

@@ -133,7 +133,9 @@ public class TableTests : GameTest
 	[Fact]
 	public void MusicPlaysAnOwnedSong ()
 	{
-		Sit (null, "call R_TableMG.PC", "wait 3", "call R_TableMG.Chosen 9", "call R_TableMG.Chosen 9", "wait 1");
+		Sit (null, "call R_TableMG.PC", "wait 3", "call R_TableMG.Chosen 9", "call R_TableMG.Chosen 9", "wait 0.1");
+		Assert.Equal (1, Table.Tex.T.color.a);	// the title shows at once, the button's caption stops fading in
+		Do ("wait 1");
 		SoundCtrl son = GameObject.FindWithTag ("SoundCt").GetComponent<SoundCtrl> ();
 		Assert.Equal (2, son.id);
 		Assert.True (son.BGMsource.isPlaying);
@@ -214,12 +216,14 @@ public class TableTests : GameTest
 		JsDataManager.SetGlobalR (g);
 		Sit (null, "call R_TableMG.Chosen 2", "call R_TableMG.Chosen 2", "wait 2", "call R_SenRyuSubMG.Chosen 0", "wait 1");
 		Assert.Equal (Senryu.none, UnityEngine.Object.FindObjectOfType<R_SenRyuSubMG> ().phase);
-		Do ("call R_SenRyuSubMG.Write", "wait 25");
+		Do ("call R_SenRyuSubMG.Write", "wait 1", "call R_SenRyuSubMG.Chosen 0", "call R_SenRyuSubMG.Chosen 0", "wait 24");
 		Assert.Contains ("[SubComment] 这可真过分", Texts);
 		string[] lines = Texts.Where (t => t.StartsWith ("[Line")).Select (t => t.Substring (t.IndexOf (' ') + 1)).ToArray ();
 		Assert.Equal (9, lines.Length);
 		Assert.Contains ("星空", lines);
 		Assert.Contains ("今天", lines);
+		Do ("call R_SenRyuSubMG.Chosen 1", "call R_SenRyuSubMG.Chosen 1", "wait 1");
+		Assert.Contains ("[SubComment] 要修正哪句？", Texts);
 	}
 
 	[Fact]

@@ -101,6 +101,10 @@ public class TitleEventTests : GameTest
 		Host.Start ("R_Event");
 		Do ("wait 2.5");
 		Assert.Equal ("[Line0] 早上，门铃响了。|[Line1] 这个时间，会是谁呢？", Shown);
+		R_GraphicCtrl gr = GameObject.FindWithTag ("GraphCt").GetComponent<R_GraphicCtrl> ();
+		gr.StartCoroutine (gr.Set (1, gr.Ly [1].sprite, new Color (1, 1, 1, 0), 0.5f, false, 1));
+		Do ("wait 1");
+		Assert.Equal (0, gr.Ly [1].color.a);	// a fade-out ends on its colour
 		TouchText (5);
 		Assert.Equal ("[Line0] 要去开门吗？|[Line1] 开门|[Line1] 装作不在家", Shown);
 		TouchText (3);
@@ -273,6 +277,10 @@ public class TitleEventTests : GameTest
 		c.f4_layer = new[] { -1 };
 		c.f4_dramaId = new[] { 3 };
 		Assert.True (c.Condition ());
+		R_EventMG mg = GameObject.FindWithTag ("MG").GetComponent<R_EventMG> ();
+		mg.P2.Layer = 0;
+		Assert.False (c.Condition ());	// -1 reads the layer at each check
+		mg.P2.Layer = 1;
 		c.f4_dramaId = new[] { 2 };
 		Assert.False (c.Condition ());
 		c.f4_layer = new int[0];

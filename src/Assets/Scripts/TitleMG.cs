@@ -536,7 +536,7 @@ public class TitleMG : MonoBehaviour
         {
             slot[i].GetChild(0).GetComponent<Text>().text = "记忆"+ (i+1);
             
-            slotHN[i].text = PR[i].HandleName;
+            slotHN[i].text = SL[i] ? "@" + PR[i].HandleName : string.Empty;
         }
         comment[1].color = Vector4.one;
         slotChosen = 0;

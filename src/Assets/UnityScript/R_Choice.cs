@@ -31,8 +31,8 @@ public class R_Choice:MonoBehaviour{
 		StartCoroutine(Effect());
 	}
 	public IEnumerator Effect(){
-		QT=Qtext;
-		AT=Atext;
+		QT=(string[])Qtext.Clone();
+		AT=(string[])Atext.Clone();
 		SendMessage("ChangeText",SendMessageOptions.DontRequireReceiver);
 		result=transform.GetComponentsInChildren<RectTransform>(true);
 		bool[] flg={true,true};
@@ -44,7 +44,7 @@ public class R_Choice:MonoBehaviour{
 		GameObject.FindWithTag("MG").GetComponent<R_EventMG>().Choice(true);
 		yield return null;
 		var SEN=GameObject.FindWithTag("MG").GetComponent<R_SentenceCtrl>();//だいぶ助かる
-		if(!RuntimeServices.EqualityOperator(QT,string.Empty)){
+		if(!RuntimeServices.EqualityOperator(QT[0],string.Empty)){
 			StartCoroutine(SEN.Run(Qblock,QT,QtransSec,.9f,Qcolor,Qback,4,0,2));
 		}
 		if(flg[0]||flg[1]){

@@ -194,8 +194,8 @@ public class R_KauzouSubMG:MonoBehaviour{//立ち絵あり
 		JsDataManager.SaveSceneR(PR);
 		JsDataManager.SetGlobalInfo(G);
 		Cimg[choice].color=new Color(1,.9f,.3f,1);
-		Cimg[choice].color=Color.white;
 		yield return new WaitForSeconds(.5f);
+		Cimg[choice].color=Color.white;
 		if(jpy)
 			yield return new WaitForSeconds(4.5f);
 		action=false;

@@ -128,8 +128,8 @@ public virtual void Back(){
 			JsDataManager.SaveSceneR(PR);
 
 			//書く
-			phase=Senryu.written;
 			yield return StartCoroutine(Writing(-1));
+			phase=Senryu.written;
 
 			choice=-1;
 

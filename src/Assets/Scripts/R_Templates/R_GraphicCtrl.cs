@@ -51,7 +51,7 @@ public class R_GraphicCtrl : MonoBehaviour {
 				
 				if(!In) Deg = 1 - Deg;
 				
-				float a = Mathf.Lerp(oa, ta, Deg);
+				float a = In ? Mathf.Lerp(oa, ta, Deg) : Mathf.Lerp(ta, oa, Deg);
 				Color c = Ly[l].color;
 				c.a = a;
 				Ly[l].color = c;

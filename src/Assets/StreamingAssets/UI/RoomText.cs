@@ -7,6 +7,7 @@ public class RoomText : MonoBehaviour{
 
 	public Text T;
 	public bool writing;
+	Coroutine fade;
 	
 	public void SetColor(Color col){
 		T.color = col;
@@ -14,10 +15,10 @@ public class RoomText : MonoBehaviour{
 		
 	public IEnumerator Draw(string str, float sec){
 		
-		if (writing) StopCoroutine("FIO.Tex");
+		if (writing) StopCoroutine(fade);
 		writing = true;		
 		T.text = str;
-		yield return StartCoroutine(FIO.Tex(T, true, sec));
+		yield return fade = StartCoroutine(FIO.Tex(T, true, sec));
 		
 		writing = false;
 	}

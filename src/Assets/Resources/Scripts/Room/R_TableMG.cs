@@ -62,6 +62,7 @@ public class R_TableMG : MonoBehaviour {
 	public void Chosen(int i) { //ボタン押されたとき
 		if(tansan && i==3){ //副窓がある状態で探算ボタンを押したなら解除
 			TansanCancel();
+			return;
 		}
 		if( i != choice ) { //別のボタンを触る
 			StartCoroutine(Tex.Draw(Str1[i],0.4f)); //説明文

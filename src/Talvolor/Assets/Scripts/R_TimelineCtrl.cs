@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class R_TimelineCtrl : MonoBehaviour {
 	//================================================================
-	//	R_TimelineControl.cs
+	//	R_TimelineCtrl.cs
 	//============
 	
 	//============

@@ -116,8 +116,8 @@ public class EmotionCtrl : MonoBehaviour {
 						foreach(GameObject o in objs) {
 							obj = o;
 							Destroy(obj);
-							flow[i] = !flow[i];
 						}
+						flow[i] = !flow[i];
 					}
 					else if(objs.Length > PL.P.EmotionDmg[i]) {
 						Destroy(objs[0]);

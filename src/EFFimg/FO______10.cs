@@ -945,7 +945,7 @@ int val = GetParameter0(Para[t]);
 		Ideorogy = (int)(3* (int)P.Subjectivity + Mathf.Round(P.Flexibility));
 		int row=0;
 		int[] highlow = new int[]{0,3,2};
-		row=highlow[Ideorogy % 3];
+		row=highlow[(Ideorogy % 3 + 3) % 3];
 	}
 	public void CheckEmotion(bool all) {
 		int origin=P.Emotion;

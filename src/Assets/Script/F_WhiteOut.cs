@@ -16,7 +16,7 @@ public class F_WhiteOut : MonoBehaviour
 
 	public virtual void Effect (int val)
 	{
-		RectTransform rRT = Instantiate (Resources.Load ("UI/WhiteOut")) as RectTransform;
+		RectTransform rRT = (Instantiate (Resources.Load ("UI/WhiteOut")) as GameObject).GetComponent<RectTransform> ();
 		rRT.SetParent (GameObject.FindWithTag ("EffectLayer").transform, false);
 		rRT.anchoredPosition = objPosition;
 		WhiteOut rWO = rRT.GetComponent<WhiteOut> ();

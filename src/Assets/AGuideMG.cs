@@ -31,6 +31,7 @@ public class AGuideMG:MonoBehaviour{
     
     public virtual void Update(){
         if(Input.GetKey(KeyCode.A)){
+            enabled=false;
             StartCoroutine(End());
         }
     }

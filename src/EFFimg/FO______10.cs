@@ -361,6 +361,7 @@ Voice(P.Voice);
 				P2.ShopLV+=1;
 				JR.Charm[P2.ShopLV]=true;
 				SystemMessage(new string[]{CL.Id[P2.ShopLV].Name+"咒我现在会用了。"},1.5f,4,null);
+				Destroy(OBJ);
 				JsDataManager.SaveSceneR(JR);
 			break;
 			case Sc_para.Subjectivity: P.Subjectivity+=(float)val/10;break;
@@ -612,8 +613,8 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 	public void Damage(int dmg,bool per,bool sent){
 		dmg=-dmg;
 		int Xdir = 1; if(Random.value > 0.5f)Xdir=-1;
-		StartCoroutine(Shaked(panelR,Mathf.Max(dmg/3,25),Xdir,-1,1,false,true));
-		StartCoroutine(Shaked(heartR,Mathf.Max(dmg/2,40),Xdir,-1,1,false,true));
+		StartCoroutine(Shaked(panelR,Mathf.Max(-dmg/3,25),Xdir,-1,1,false,true));
+		StartCoroutine(Shaked(heartR,Mathf.Max(-dmg/2,40),Xdir,-1,1,false,true));
 		ChangeValue1(5,dmg,per,sent,true);
 		if(P.E_ReduceTurn>0){
 			P.E_ReduceTurn-=1;
@@ -649,7 +650,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 		if(bad)v=-v;
 		for(int i=0;i<p.Length;i++){
 			if(emo)EmoDamage(p[i],-v,sent);
-			else ChangeValue1(p[i],v,false,true,sent);
+			else ChangeValue1(p[i],v,false,sent,true);
 		}
 
 	}

@@ -48,14 +48,14 @@ public class PClist : MonoBehaviour {
                     {
                         int range = Random.Range(0, js.IL.armSize);
                         int itemI = js.IL.friendSize + js.IL.skillSize;
-                        js.GetItem(Random.Range(itemI, itemI + range));
+                        js.GetItem(Random.Range(itemI, itemI + range + 1));
                     }
                     break;
                 case PCtype.skill:
                     for (j = 0; j < v; j++)
                     {
                         int skillRange = Random.Range(0, js.IL.skillSize);
-                        js.GetItem(Random.Range(js.IL.friendSize, js.IL.friendSize + skillRange));
+                        js.GetItem(Random.Range(js.IL.friendSize, js.IL.friendSize + skillRange + 1));
                     }
                     break;
                 case PCtype.DP:

@@ -13,7 +13,7 @@ public class Dream : MonoBehaviour
 	{
 		Debug.Log ("Dream:" + ly);
 		yield return StartCoroutine (FIO.Img (GetComponent<Image> (), true, sec));
-		//現実のエフェクトレイヤー(お金の表示・音)は夢へ持ち込まない。Scene_Reality と対。
+		//現実のエフェクトレイヤー(お金の表示・音)は夢へ持ち込まない。RealityMG と対。
 		GameObject EFF = GameObject.FindWithTag ("EffectLayer");
 		if (EFF) {
 			Destroy (EFF.transform.root.gameObject);

@@ -1,11 +1,11 @@
-// Stand-in for the UnityScript/Boo runtime calls that the decompiled UnityScript files make
+// Stand-in for the UnityScript/Boo runtime calls that the game's UnityScript files make
 // (Boo.Lang.Runtime.RuntimeServices, UnityScript.Lang.UnityBuiltins): plain arithmetic and string behaviour.
 using System;
 using System.Globalization;
 
 namespace Boo.Lang
 {
-	/// <summary>Marks the Boo.Lang namespace that the decompiled files import.</summary>
+	/// <summary>Marks the Boo.Lang namespace that the game's UnityScript files import.</summary>
 	public static class Builtins { }
 }
 

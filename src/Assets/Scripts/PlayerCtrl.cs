@@ -355,13 +355,13 @@ Voice(P.Voice);
 			break;
 
 			case Sc_para.ShopLV:
-				GameObject OBJ=Instantiate(Resources.Load("DataList/Reality/CharmList")) as GameObject;
-				CharmList CL=OBJ.GetComponent<CharmList>();
+				GameObject obj=Instantiate(Resources.Load("DataList/Reality/CharmList")) as GameObject;
+				CharmList CL=obj.GetComponent<CharmList>();
 				JsPlayerR JR= JsDataManager.LoadPlayerR(P2.Id);
 				P2.ShopLV+=1;
 				JR.Charm[P2.ShopLV]=true;
 				SystemMessage(new string[]{CL.Id[P2.ShopLV].Name+"咒我现在会用了。"},1.5f,4,null);
-				Destroy(OBJ);
+				Destroy(obj);
 				JsDataManager.SaveSceneR(JR);
 			break;
 			case Sc_para.Subjectivity: P.Subjectivity+=(float)val/10;break;
@@ -664,7 +664,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 	}
 	
 	public void EmoDamage(int em,int val,bool sent){
-		bool A=(P.CapaEmotion [em] < P.EmotionDmg[em]);
+		bool wasOver=(P.CapaEmotion [em] < P.EmotionDmg[em]);
 
 			{
 				string tex=null;
@@ -673,7 +673,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 
 				if(sent)SystemMessage(new string[]{tex},1.2f,4,null);
 			}
-		if (P.CapaEmotion [em] < P.EmotionDmg[em] == A)return;
+		if (P.CapaEmotion [em] < P.EmotionDmg[em] == wasOver)return;
 			bool[] f=new bool[4];
 		for(int i=0;i<4;i++){
 					f[i]= (P.CapaEmotion [i] < P.EmotionDmg[i]);
@@ -974,10 +974,10 @@ int val = GetParameter0(Para[t]);
 	}
 	public void CheckArm(int wea,bool all) {Debug.Log("ArmSet");
 		int sl=P.Arm[wea];if(sl==-1)return;
-		Arm B=IL.ArmList[sl];
+		Arm arm=IL.ArmList[sl];
 
 
-		if(B.ExtraPara!=-1)EnhancePara(B.ExtraPara,B.ExtraVal,true,!all);
+		if(arm.ExtraPara!=-1)EnhancePara(arm.ExtraPara,arm.ExtraVal,true,!all);
 		int p=0;if(wea==1)p=4;
 		EnhancePara(p,IL.Id[IL.GetArmItemId(sl)].EffectVal,true,!all);
 	}

@@ -19,22 +19,18 @@ public class ScopeCtrl : MonoBehaviour {
         int[] walkable = P.LY.Walkable;
         transform.localScale = Vector3.one;
         GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, 60 + walkable[1]);
-        float num = walkable[0];
         Vector2 anchoredPosition = Rects.anchoredPosition;
-        anchoredPosition.y = num;
+        anchoredPosition.y = walkable[0];
         Rects.anchoredPosition = anchoredPosition;
-        int num2 = walkable[1] - walkable[0];
         Vector2 sizeDelta = Rects.sizeDelta;
-        sizeDelta.y = num2;
+        sizeDelta.y = walkable[1] - walkable[0];
         Rects.sizeDelta = sizeDelta;
         Ln.gameObject.SetActive(true);
-        int num3 = 8;
         Vector2 anchoredPosition2 = pos.anchoredPosition;
-        anchoredPosition2.x = num3;
+        anchoredPosition2.x = 8;
         pos.anchoredPosition = anchoredPosition2;
-        int depth = P.P.Depth;
         Vector2 anchoredPosition3 = pos.anchoredPosition;
-        anchoredPosition3.y = depth;
+        anchoredPosition3.y = P.P.Depth;
         pos.anchoredPosition = anchoredPosition3;
         pos.gameObject.SetActive(true);
         if (P.P2.FieldScope == 2) {
@@ -49,9 +45,8 @@ public class ScopeCtrl : MonoBehaviour {
         }
     }
     public virtual void Draw() {
-        int depth = P.P.Depth;
         Vector2 anchoredPosition = pos.anchoredPosition;
-        anchoredPosition.y = depth;
+        anchoredPosition.y = P.P.Depth;
         pos.anchoredPosition = anchoredPosition;
         if (num) {
             this.lnData[2].text = P.P.Depth.ToString();

@@ -148,9 +148,8 @@ public class Abutton : MonoBehaviour
 				}
 				Grect[i].anchoredPosition = Vector3.Lerp(opos[i], tpos[i], t);
 				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], (float)1), new Vector3(tscal[i], tscal[i], (float)1), t);
-				float num3 = Mathf.Lerp(oang[i], tang[i], t);
 				Vector3 eulerAngles = Grect[i].eulerAngles;
-				eulerAngles.z = num3;
+				eulerAngles.z = Mathf.Lerp(oang[i], tang[i], t);
 				Grect[i].eulerAngles = eulerAngles;
 			}
 			yield return null;
@@ -226,13 +225,12 @@ public class Abutton : MonoBehaviour
 	}
 	public virtual void Flick()
 	{
-		Abutton e = this;
 		Vector3 a = default(Vector3);
 		Vector2 b = default(Vector2);
 		a = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		a.z = center.z;
 		b = (a - center);
-		bool[] c = e.AxisCheck(b, (float)2);
+		bool[] c = AxisCheck(b, (float)2);
 		if (!c[0])
 		{
 			int d = default(int);
@@ -265,20 +263,19 @@ public class Abutton : MonoBehaviour
 	}
 	public virtual IEnumerator Drag(int sl)
 	{
-		int sl2 = sl;
-		if (sl2 == 1)
+		if (sl == 1)
 		{
 			state = Astate.dragR;
 		}
-		else if (sl2 == 2)
+		else if (sl == 2)
 		{
 			state = Astate.dragU;
 		}
-		else if (sl2 == 3)
+		else if (sl == 3)
 		{
 			state = Astate.dragL;
 		}
-		else if (sl2 == 4)
+		else if (sl == 4)
 		{
 			state = Astate.dragD;
 		}
@@ -349,9 +346,8 @@ public class Abutton : MonoBehaviour
 					continue;
 				}
 				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], (float)1), new Vector3(tscal[i], tscal[i], (float)1), t);
-				float num4 = Mathf.Lerp(oang[i], tang[i], t) + angle;
 				Vector3 eulerAngles = Grect[i].eulerAngles;
-				eulerAngles.z = num4;
+				eulerAngles.z = Mathf.Lerp(oang[i], tang[i], t) + angle;
 				Grect[i].eulerAngles = eulerAngles;
 				if (i != 0)
 				{
@@ -409,8 +405,7 @@ public class Abutton : MonoBehaviour
 				num = sl == 3;
 			}
 			decide = num;
-			int num2 = sl;
-			if (num2 == 1 || num2 == 3)
+			if (sl == 1 || sl == 3)
 			{
 				int i = 1;
 				while (i < buttonImg.Length)
@@ -424,7 +419,7 @@ public class Abutton : MonoBehaviour
 				StartCoroutine_Auto(Vanish(sl, 0.6f));
 				StartCoroutine_Auto(Vanish(0, 0.5f));
 			}
-			else if (num2 == 5)
+			else if (sl == 5)
 			{
 				int j = 0;
 				while (j < buttonImg.Length)
@@ -433,7 +428,7 @@ public class Abutton : MonoBehaviour
 					j++;
 				}
 			}
-			else if (num2 == 2 || num2 == 4)
+			else if (sl == 2 || sl == 4)
 			{
 				int k = 1;
 				while (k < buttonImg.Length)
@@ -469,9 +464,8 @@ public class Abutton : MonoBehaviour
 		while (t < 1)
 		{
 			t += Time.deltaTime / sec;
-			float num = oa - t * oa;
 			Color color = buttonImg[sl].color;
-			color.a = num;
+			color.a = oa - t * oa;
 			buttonImg[sl].color = color;
 			yield return null;
 		}
@@ -530,13 +524,11 @@ public class Abutton : MonoBehaviour
 		{
 			t += Time.deltaTime * 2.4f;
 			Grect[0].localScale = new Vector3(1 + (float)27 * t, 1 + (float)27 * t, (float)1);
-			float a = t * (float)90;
 			Vector3 eulerAngles = Grect[0].eulerAngles;
-			eulerAngles.z = a;
+			eulerAngles.z = t * (float)90;
 			Grect[0].eulerAngles = eulerAngles;
-			float c = 1 - t * 0.05f;
 			Color color = buttonImg[0].color;
-			color.a = c;
+			color.a = 1 - t * 0.05f;
 			buttonImg[0].color = color;
 			yield return null;
 		}
@@ -551,9 +543,8 @@ public class Abutton : MonoBehaviour
 		while (t > 0)
 		{
 			t -= Time.deltaTime * 2.4f;
-			float c2 = t * (float)90;
 			Vector3 eulerAngles2 = Grect[0].eulerAngles;
-			eulerAngles2.z = c2;
+			eulerAngles2.z = t * (float)90;
 			Grect[0].eulerAngles = eulerAngles2;
 			yield return null;
 		}
@@ -603,7 +594,6 @@ public class Abutton : MonoBehaviour
 	}
 	public virtual void Aset(bool t)
 	{
-		Abutton b = this;
 		if ((bool)Heart)
 		{
 			StartCoroutine_Auto(Heart.Aset(t));
@@ -620,7 +610,7 @@ public class Abutton : MonoBehaviour
 				on = t;
 				par.Play();
 				StartCoroutine_Auto(Reset(false));
-				centerCo = StartCoroutine_Auto(b.CenterRot());
+				centerCo = StartCoroutine_Auto(CenterRot());
 			}
 		}
 		else if (on != t)

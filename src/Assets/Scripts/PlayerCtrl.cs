@@ -447,8 +447,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 		}
 	}
 	public void GetFriendItem(int friendId){
-		int item=FL.Id[friendId].ItemId;
-		GetItem(item);
+		GetItem(FL.Id[friendId].ItemId);
 	}
 
 	public void GetItem(int item){
@@ -606,8 +605,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 		ChangeValue1(5,p,per,true,true);
 	}
 	public float EXPcalc(float ex,int lv) {
-		float exp=ex*Mathf.Max(0.1f,1+(float)(lv-P.LV)*0.3f);
-		return exp;
+		return ex*Mathf.Max(0.1f,1+(float)(lv-P.LV)*0.3f);
 	}
 
 	public void Damage(int dmg,bool per,bool sent){
@@ -764,8 +762,7 @@ string tex=null;
 		obj=GameObject.FindWithTag("GraphCt");Sprite target=obj.GetComponent<GraphicCtrl>().LyImg[1].sprite;
 		IMG.Set(new Sprite[]{target});
 		yield return new WaitForSeconds(4);
-		Transform effe= Son.transform.root;
-		Destroy(effe.gameObject);
+		Destroy(Son.transform.root.gameObject);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Reality");
 	}
 
@@ -815,7 +812,7 @@ string tex=null;
 		sha.effectColor=new Color(0,0,0,0.8f);
 		sha.effectDistance=new Vector2(2,-2);
 		yield return new WaitForSeconds(0.6f);
-		Color c=FriendT.color;int a=1;c.a=a;FriendT.color=c;
+		Color c=FriendT.color;c.a=1;FriendT.color=c;
 	}
 	public void F_Comment(int state,float sec,bool shine){
 		string str=null;
@@ -835,14 +832,14 @@ string tex=null;
 		if(F_C_a!=0){F_C_a=1; while(F_C_a!=0)yield return null;}
 		while(F_C_a<1){
 			F_C_a+=Time.deltaTime/sec*6;
-			float a=F_C_a;Color c=FriendComment.color;c.a=a;FriendComment.color=c;
+			Color c=FriendComment.color;c.a=F_C_a;FriendComment.color=c;
 			yield return null;
 		}
 		F_C_a=0.01f;
 		yield return new WaitForSeconds(sec);
 		while(F_C_a<1){
 			F_C_a+=Time.deltaTime/sec*3;
-			float a=1-F_C_a;Color c=FriendComment.color;c.a=a;FriendComment.color=c;
+			Color c=FriendComment.color;c.a=1-F_C_a;FriendComment.color=c;
 			yield return null;
 		}
 		F_C_a=0;

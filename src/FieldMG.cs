@@ -327,7 +327,7 @@ public class FieldMG: MonoBehaviour
 			}
 			if (random.Count != 0) {
 				tmp = Random.Range (0, random.Count);
-				ICON = Instantiate (LY.I_List[random[tmp]]) as GameObject;
+				ICON = Instantiate (LY.I_List[random[tmp]]);
 				var ICN = ICON.GetComponent<Icon> ();
 				if (ICN.type == 1) {
 					Debug.LogWarning("ICON:"+random [tmp]);

@@ -355,13 +355,13 @@ Voice(P.Voice);
 			break;
 
 			case Sc_para.ShopLV:
-				GameObject OBJ=Instantiate(Resources.Load("DataList/Reality/CharmList")) as GameObject;
-				CharmList CL=OBJ.GetComponent<CharmList>();
+				GameObject obj=Instantiate(Resources.Load("DataList/Reality/CharmList")) as GameObject;
+				CharmList CL=obj.GetComponent<CharmList>();
 				JsPlayerR JR= JsDataManager.LoadPlayerR(P2.Id);
 				P2.ShopLV+=1;
 				JR.Charm[P2.ShopLV]=true;
 				SystemMessage(new string[]{CL.Id[P2.ShopLV].Name+"咒我现在会用了。"},1.5f,4,null);
-				Destroy(OBJ);
+				Destroy(obj);
 				JsDataManager.SaveSceneR(JR);
 			break;
 			case Sc_para.Subjectivity: P.Subjectivity+=(float)val/10;break;
@@ -447,8 +447,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 		}
 	}
 	public void GetFriendItem(int friendId){
-		int item=FL.Id[friendId].ItemId;
-		GetItem(item);
+		GetItem(FL.Id[friendId].ItemId);
 	}
 
 	public void GetItem(int item){
@@ -606,8 +605,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 		ChangeValue1(5,p,per,true,true);
 	}
 	public float EXPcalc(float ex,int lv) {
-		float exp=ex*Mathf.Max(0.1f,1+(float)(lv-P.LV)*0.3f);
-		return exp;
+		return ex*Mathf.Max(0.1f,1+(float)(lv-P.LV)*0.3f);
 	}
 
 	public void Damage(int dmg,bool per,bool sent){
@@ -664,7 +662,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 	}
 	
 	public void EmoDamage(int em,int val,bool sent){
-		bool A=(P.CapaEmotion [em] < P.EmotionDmg[em]);
+		bool wasOver=(P.CapaEmotion [em] < P.EmotionDmg[em]);
 
 			{
 				string tex=null;
@@ -673,7 +671,7 @@ ChangeValue1(5,9999,false,false,true);//HPbar
 
 				if(sent)SystemMessage(new string[]{tex},1.2f,4,null);
 			}
-		if (P.CapaEmotion [em] < P.EmotionDmg[em] == A)return;
+		if (P.CapaEmotion [em] < P.EmotionDmg[em] == wasOver)return;
 			bool[] f=new bool[4];
 		for(int i=0;i<4;i++){
 					f[i]= (P.CapaEmotion [i] < P.EmotionDmg[i]);
@@ -764,8 +762,7 @@ string tex=null;
 		obj=GameObject.FindWithTag("GraphCt");Sprite target=obj.GetComponent<GraphicCtrl>().LyImg[1].sprite;
 		IMG.Set(new Sprite[]{target});
 		yield return new WaitForSeconds(4);
-		Transform effe= Son.transform.root;
-		Destroy(effe.gameObject);
+		Destroy(Son.transform.root.gameObject);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Reality");
 	}
 
@@ -815,7 +812,7 @@ string tex=null;
 		sha.effectColor=new Color(0,0,0,0.8f);
 		sha.effectDistance=new Vector2(2,-2);
 		yield return new WaitForSeconds(0.6f);
-		Color c=FriendT.color;int a=1;c.a=a;FriendT.color=c;
+		Color c=FriendT.color;c.a=1;FriendT.color=c;
 	}
 	public void F_Comment(int state,float sec,bool shine){
 		string str=null;
@@ -835,14 +832,14 @@ string tex=null;
 		if(F_C_a!=0){F_C_a=1; while(F_C_a!=0)yield return null;}
 		while(F_C_a<1){
 			F_C_a+=Time.deltaTime/sec*6;
-			float a=F_C_a;Color c=FriendComment.color;c.a=a;FriendComment.color=c;
+			Color c=FriendComment.color;c.a=F_C_a;FriendComment.color=c;
 			yield return null;
 		}
 		F_C_a=0.01f;
 		yield return new WaitForSeconds(sec);
 		while(F_C_a<1){
 			F_C_a+=Time.deltaTime/sec*3;
-			float a=1-F_C_a;Color c=FriendComment.color;c.a=a;FriendComment.color=c;
+			Color c=FriendComment.color;c.a=1-F_C_a;FriendComment.color=c;
 			yield return null;
 		}
 		F_C_a=0;
@@ -974,10 +971,10 @@ int val = GetParameter0(Para[t]);
 	}
 	public void CheckArm(int wea,bool all) {Debug.Log("ArmSet");
 		int sl=P.Arm[wea];if(sl==-1)return;
-		Arm B=IL.ArmList[sl];
+		Arm arm=IL.ArmList[sl];
 
 
-		if(B.ExtraPara!=-1)EnhancePara(B.ExtraPara,B.ExtraVal,true,!all);
+		if(arm.ExtraPara!=-1)EnhancePara(arm.ExtraPara,arm.ExtraVal,true,!all);
 		int p=0;if(wea==1)p=4;
 		EnhancePara(p,IL.Id[IL.GetArmItemId(sl)].EffectVal,true,!all);
 	}

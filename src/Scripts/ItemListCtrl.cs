@@ -228,9 +228,9 @@ public class ItemListCtrl : MonoBehaviour
 					break;
 				case 6:
 				{
-					string[] kk = SkillChosen(List.GetSkillId(itemId));
-					caption += kk[0];
-					itemCaption[1].text = kk[1];
+					string[] skillCaption = SkillChosen(List.GetSkillId(itemId));
+					caption += skillCaption[0];
+					itemCaption[1].text = skillCaption[1];
 					lastI = 2;
 					break;
 				}
@@ -267,10 +267,10 @@ public class ItemListCtrl : MonoBehaviour
 			case 2:
 			{
 				int skillId2 = PL.P.Skill[order];
-				string[] kk = SkillChosen(skillId2);
+				string[] skillCaption = SkillChosen(skillId2);
 				for (int j = 0; j < 2; j++)
 				{
-					itemCaption[j].text = kk[j];
+					itemCaption[j].text = skillCaption[j];
 				}
 				DrawCaption(2, List.GetSkillItemId(skillId2));
 				bool active = skill[order];
@@ -403,13 +403,13 @@ public class ItemListCtrl : MonoBehaviour
 		{
 			int skId = it - List.friendSize;
 			CHOobj pn2 = SkillPNset(true);
-			SENobj sk = new SENobj();
-			sk.NoChoice(1, false, 0);
+			SENobj sen = new SENobj();
+			sen.NoChoice(1, false, 0);
 			PL.SEN.SkillNameSet(skId);
-			sk.tex = new string[1] { "放在左边还是右边呢・・" };
-			sk.sec = new float[1];
-			sk.choice = true;
-			PL.SEN.Stack(sk);
+			sen.tex = new string[1] { "放在左边还是右边呢・・" };
+			sen.sec = new float[1];
+			sen.choice = true;
+			PL.SEN.Stack(sen);
 			StartCoroutine_Auto(PL.SEN.StackCho(pn2));
 			break;
 		}
@@ -467,15 +467,15 @@ public class ItemListCtrl : MonoBehaviour
 			PL.P.E_ReduceTurn = vali;
 			break;
 		}
-		int pll = ski.CostPara;
-		bool per = pll >= 10;
+		int costPara = ski.CostPara;
+		bool per = costPara >= 10;
 		int val = ski.Cost;
 		if (per)
 		{
-			pll %= 10;
-			val = PerCost(pll, val);
+			costPara %= 10;
+			val = PerCost(costPara, val);
 		}
-		PL.ChangeValue1(pll, -val, false, true, true);
+		PL.ChangeValue1(costPara, -val, false, true, true);
 		while (!PL.SEN.isEnd)
 		{
 			yield return null;

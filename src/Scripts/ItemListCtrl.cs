@@ -558,8 +558,7 @@ public class ItemListCtrl : MonoBehaviour
 	private int PerCost(int para, int per)
 	{
 		int num = PL.GetParameter0(PlayerCtrl.Para[para]);
-		int num2 = (int)(UnityBuiltins.parseFloat(num * per) / 100f);
-		return num2;
+		return (int)(UnityBuiltins.parseFloat(num * per) / 100f);
 	}
 	public virtual void Throw()
 	{
@@ -702,7 +701,6 @@ public class ItemListCtrl : MonoBehaviour
 	}
 	public virtual float AddParameter(int s)
 	{
-		float parameter0 = PL.GetParameter0(PlayerCtrl.Para[s]);
-		return parameter0;
+		return PL.GetParameter0(PlayerCtrl.Para[s]);
 	}
 }

@@ -26,10 +26,9 @@ public class EmotionCtrl : MonoBehaviour {
 
 	//--------初期値設定-------------
 	public virtual void Start () {
-		EmotionCtrl self_ = this;
 		homePos = Camera.main.ScreenToWorldPoint(new Vector2 (Screen.width / 2, 0));
 		emowall = GameObject.FindGameObjectsWithTag("EmoWall");
-		StartCoroutine(self_.Run());
+		StartCoroutine(Run());
 	}
 
 	//-------Method----------------
@@ -114,8 +113,7 @@ public class EmotionCtrl : MonoBehaviour {
 
 					if(EmoDmg[i] > PL.P.CapaEmotion[i] || flow[i]) {
 						foreach(GameObject o in objs) {
-							obj = o;
-							Destroy(obj);
+							Destroy(o);
 						}
 						flow[i] = !flow[i];
 					}
@@ -168,8 +166,7 @@ public class EmotionCtrl : MonoBehaviour {
 			if(keepWord != null) {
 				if(keepWord.Length != 0) {
 					Debug.Log("KeepWord:true");
-					int keepPara = SEN.keepPara;
-					PL.EmoResult(keepPara);
+					PL.EmoResult(SEN.keepPara);
 					int k = PL.P2.KeepWordTemp[99];
 					for(int i = 0; i < recall.Length; i++) {//=3
 						if(i < keepWord.Length) {
@@ -194,7 +191,6 @@ public class EmotionCtrl : MonoBehaviour {
 			else {
 				Debug.Log("KeepWord:false");
 				GameObject[] objs = null;
-				GameObject obj = null;
 				for(int i = 0; i < 4; i++) {
 					switch(i) {
 					case 0:
@@ -213,8 +209,7 @@ public class EmotionCtrl : MonoBehaviour {
 						break;
 					}
 					foreach(GameObject o in objs) {
-						obj = o;
-						obj.SendMessage("Tap");
+						o.SendMessage("Tap");
 					}
 				}
 			}

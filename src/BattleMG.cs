@@ -770,8 +770,6 @@ virtual public IEnumerator F_UniqueAction (int a)
 
 virtual public void E_Damage (float dmg)
 {
-	BattleMG b = this;
-	
 	int a = 1;
 	if (Random.value > 0.5f) a = -1;
 	
@@ -788,7 +786,7 @@ virtual public void E_Damage (float dmg)
 	if (PL.SceneSub[2] == 0) P.CheckArmBreak(0);
 	
 	if (PL.E_HP <= 0) {
-		StartCoroutine(b.E_Dead());
+		StartCoroutine(E_Dead());
 		return;
 	}
 }

@@ -76,13 +76,11 @@ public class PanelCtrl : MonoBehaviour
 	{
 		PN[i].localScale= Vector3.zero;
 		PN[i].anchoredPosition=Vector2.zero;
-		int t =0;
 		Vector3 temp = PN[i].localPosition;
-		temp.z = t;
+		temp.z = 0;
         PN[i].localPosition = temp;
-        int rot = 0;
 		Vector3 trot = PN[i].eulerAngles;
-		trot.z=rot;
+		trot.z=0;
         PN[i].eulerAngles = trot;
         PNtexR[i].anchoredPosition = new Vector2(200-400*i,0);
 		if(!active[i])
@@ -597,10 +595,8 @@ public class PanelCtrl : MonoBehaviour
 
 		PNtexR[i].localScale = Vector3.one;
 		
-		float col = 0.8f;
-
         Color cc = PNtex[i].color;
-        cc.a = col;
+        cc.a = 0.8f;
         PNtex[i].color = cc;
     }
 
@@ -630,10 +626,8 @@ public class PanelCtrl : MonoBehaviour
 			yield return null;
 		}
 
-        int aa = 0;
-
         Color c2 = PNtex[i].color;
-        c2.a = aa;
+        c2.a = 0;
 
         PNtex[i].color = c2;
     }
@@ -666,15 +660,11 @@ public class PanelCtrl : MonoBehaviour
 			}
 		}
 
-        int aa = 0;
-
         Color c2 = PNtex[i].color;
-        c2.a = aa;
+        c2.a = 0;
 
         PNtex[i].color = c2;
 
-        int bb = 0;
-
-        PNtexR[i].localScale = new Vector3(PNtexR[i].localScale.x, bb, PNtexR[i].localScale.z);
+        PNtexR[i].localScale = new Vector3(PNtexR[i].localScale.x, 0, PNtexR[i].localScale.z);
     }
 }

@@ -67,7 +67,7 @@ virtual public void Init ()
 virtual public void DestroyMG ()
 {
 	Destroy(EN.gameObject, 0.2f);
-	for (int i = 0; i < 3; i++) {
+	for (int i = 0; i < CritPart.Length; i++) {
 		Destroy(CritPart[i].gameObject, 0.3f);
 	}
 	Destroy(gameObject, 1.2f);

@@ -39,10 +39,10 @@ public class PreTitle : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/GraphicCtrl"));
-		gameObject.transform.SetParent(base.transform, false);
-		gameObject.transform.SetAsFirstSibling();
-		GraphicCtrl component = gameObject.GetComponent<GraphicCtrl>();
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/GraphicCtrl"));
+		obj.transform.SetParent(base.transform, false);
+		obj.transform.SetAsFirstSibling();
+		GraphicCtrl component = obj.GetComponent<GraphicCtrl>();
 		component.Set(img[0], Color.white, 1, Vector3.zero, 1f);
 		component.Set(img[2], Color.white, 0, Vector3.zero, 5f);
 		yield return null;

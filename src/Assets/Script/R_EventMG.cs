@@ -22,9 +22,9 @@ public class R_EventMG : MonoBehaviour {
 	//--------初期値設定-------------
 
 	public virtual void Awake () {
-		JsGlobalInfo Slot = JsDataManager.LoadGlobalInfo();
-		P = JsDataManager.LoadPlayer(Slot.UsingSlot);
-		P2 = JsDataManager.LoadPlayerSub(Slot.UsingSlot);
+		JsGlobalInfo G = JsDataManager.LoadGlobalInfo();
+		P = JsDataManager.LoadPlayer(G.UsingSlot);
+		P2 = JsDataManager.LoadPlayerSub(G.UsingSlot);
 
 		//Instantiate
 		GameObject Rd = Instantiate(Resources.Load("R_EventDrama/RD" + P2.DramaId)) as GameObject;

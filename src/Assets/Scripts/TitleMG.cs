@@ -322,13 +322,13 @@ public class TitleMG : MonoBehaviour
         if (choose > 2) return;
 
         //記憶の存在
-        int size = 0;
+        int line = 0;
         if (choose == 1)
         {
             //Overwrite
             if (SL[s])
             {
-                size = 1;
+                line = 1;
                 comment[0].text = "记忆被覆盖了！";
                 comment[0].color = new Color(0.8f, 0.3f, 0.3f, 1);
             }
@@ -343,7 +343,7 @@ public class TitleMG : MonoBehaviour
         
 
         string[] HiyokoDate= JsDataManager.CalcDate(PR[s].Day);
-        comment[size].text = HiyokoDate[0] + "/" + HiyokoDate[1] + "  @" + PR[s].HandleName;      
+        comment[line].text = HiyokoDate[0] + "/" + HiyokoDate[1] + "  @" + PR[s].HandleName;      
 
     }
     public virtual void LoadData(int s)
@@ -546,15 +546,15 @@ public class TitleMG : MonoBehaviour
 
     public virtual void EffectLayer()
     {
-        int s = P2[G.UsingSlot].MG;
+        int mg = P2[G.UsingSlot].MG;
         
-        if (s < 4)
+        if (mg < 4)
         {
             UnityEngine.SceneManagement.SceneManager.LoadScene("Dream");
         }
         else
         {
-            switch(s)
+            switch(mg)
             {
                 case 4:
                     UnityEngine.SceneManagement.SceneManager.LoadScene("D_Guide");

@@ -69,8 +69,7 @@ public class PreTitle : MonoBehaviour
 		Debug.Log("2");
 		nameChange = new bool[3];
 		yield return StartCoroutine(FIO.Img(girl, true, 2f));
-		InputField[] array = input;
-		foreach (InputField inputField in array)
+		foreach (InputField inputField in input)
 		{
 			inputField.gameObject.SetActive(true);
 		}

@@ -30,8 +30,7 @@ public class _RESET:MonoBehaviour{
 		G2=JsDataManager.LoadGlobalR();
 		
 		
-		string s="a";
-		Debug.Log(s+string.Empty);
+		Debug.Log("a"+string.Empty);
 	}
 
 	public void Glo(){

@@ -137,12 +137,12 @@ public class JsPlayer
 		aJp.EXP = n["EXP"].AsInt;
 		aJp.DreamTime = n["DreamTime"].AsInt;
 		aJp.CapaEmotion = new int[4];
-		for(int i=0; i<4; ++i)
+		for(int i=0; i<aJp.CapaEmotion.Length; ++i)
 		{
 			aJp.CapaEmotion[i] = n["CapaEmotion"][i].AsInt;
 		}
 		aJp.EmotionDmg = new int[4];
-		for(int i=0; i<4; ++i)
+		for(int i=0; i<aJp.EmotionDmg.Length; ++i)
 		{
 			aJp.EmotionDmg[i] = n["EmotionDmg"][i].AsInt;
 		}
@@ -150,17 +150,17 @@ public class JsPlayer
 		aJp.Voice = n["Voice"].AsInt;
 		aJp.VoiceTurn = n["VoiceTurn"].AsInt;
 		aJp.Belongings = new int[11];
-		for(int i=0; i<11; ++i)
+		for(int i=0; i<aJp.Belongings.Length; ++i)
 		{
 			aJp.Belongings[i] = n["Belongings"][i].AsInt;
 		}
 		aJp.Skill = new int[2];
-		for(int i=0; i<2; ++i)
+		for(int i=0; i<aJp.Skill.Length; ++i)
 		{
 			aJp.Skill[i] = n["Skill"][i].AsInt;
 		}
 		aJp.Arm = new int[2];
-		for(int i=0; i<2; ++i)
+		for(int i=0; i<aJp.Arm.Length; ++i)
 		{
 			aJp.Arm[i] = n["Arm"][i].AsInt;
 		}
@@ -171,7 +171,7 @@ public class JsPlayer
 		aJp.E_Reduce = n["E_Reduce"].AsInt;
 		aJp.E_ReduceTurn = n["E_ReduceTurn"].AsInt;
 		aJp.SkillCooling = new int[2];
-		for(int i=0; i<2; ++i)
+		for(int i=0; i<aJp.SkillCooling.Length; ++i)
 		{
 			aJp.SkillCooling[i] = n["SkillCooling"][i].AsInt;
 		}

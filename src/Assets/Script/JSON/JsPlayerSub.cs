@@ -124,7 +124,7 @@ public class JsPlayerSub
 
         // 友情ポイント(FriendLV)
         js.FriendLV = new int[9];
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < js.FriendLV.Length; i++)
             js.FriendLV[i] = Json["FriendLV"][i].AsInt;
 
         // ストーリー達成度

@@ -257,7 +257,7 @@ public class JsDataManager
 		JsR.MessageIsRead = new bool[100];
 		JsR.MessageIsRead [0] = true;//webはじめめやつ
 		JsR.MessageIsReplyed = new int[100];
-		for (int i = 0; i < 100; i++) {
+		for (int i = 0; i < JsR.MessageIsReplyed.Length; i++) {
 			JsR.MessageIsReplyed [i] = -1;
 		}
 		JsR.MessageIsReplyed [0] = 0;//webはじめめやつ

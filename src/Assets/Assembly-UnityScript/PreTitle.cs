@@ -39,10 +39,10 @@ public class PreTitle : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/GraphicCtrl"));
-		gameObject.transform.SetParent(base.transform, false);
-		gameObject.transform.SetAsFirstSibling();
-		GraphicCtrl component = gameObject.GetComponent<GraphicCtrl>();
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/GraphicCtrl"));
+		obj.transform.SetParent(base.transform, false);
+		obj.transform.SetAsFirstSibling();
+		GraphicCtrl component = obj.GetComponent<GraphicCtrl>();
 		component.Set(img[0], Color.white, 1, Vector3.zero, 1f);
 		component.Set(img[2], Color.white, 0, Vector3.zero, 5f);
 		yield return null;
@@ -69,8 +69,7 @@ public class PreTitle : MonoBehaviour
 		Debug.Log("2");
 		nameChange = new bool[3];
 		yield return StartCoroutine(FIO.Img(girl, true, 2f));
-		InputField[] array = input;
-		foreach (InputField inputField in array)
+		foreach (InputField inputField in input)
 		{
 			inputField.gameObject.SetActive(true);
 		}

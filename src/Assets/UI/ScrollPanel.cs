@@ -58,11 +58,11 @@ public class ScrollPanel : MonoBehaviour{
 		bool stop = false;
 				
 		if(dir){
-			float min = rect.sizeDelta.y - par.sizeDelta.y;
-			stop = y > min; 
+			float max = rect.sizeDelta.y - par.sizeDelta.y;
+			stop = y > max; 
 			if(stop){
 				Vector2 pos = rect.anchoredPosition;
-				pos.y = min;
+				pos.y = max;
 				rect.anchoredPosition = pos;
 			}
 		}else{

@@ -22,8 +22,7 @@ public class MagicGoodsList : MonoBehaviour
 		NullItem.SubBonus = 9f/10;
 		NullItem.MainSoldOut = 0;
 		NullItem.SubSoldOut = 0;
-		MagicGoods V = NullItem;
-		return V;
+		return NullItem;
 	}
 	
 }

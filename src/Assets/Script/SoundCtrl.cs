@@ -49,8 +49,7 @@ public class SoundCtrl : MonoBehaviour
 	//中断したBGMに戻る。
 	public virtual IEnumerator Resume (float fade, bool crossfade)
 	{
-		AudioClip clip = suspendClip;
-		yield return StartCoroutine (BGMplay (clip, crossfade, fade, true, true, false));
+		yield return StartCoroutine (BGMplay (suspendClip, crossfade, fade, true, true, false));
 	}
 
 	public virtual void SEplay (AudioClip se, float volume)

@@ -88,17 +88,15 @@ public virtual void Back(){
 		rest[i]=!rest[i];//置換か否か
 
 		if(rest[i]){
-			float a=1;
 			var col=Hanshi[choice].tex[i%3].color;
 
-			col.a=a;
+			col.a=1;
 
 			Hanshi[choice].tex[i%3].color=col;
 
 		}else{
-			float a=0;
 			var col=Hanshi[choice].tex[i%3].color;
-			col.a=a;
+			col.a=0;
 			Hanshi[choice].tex[i%3].color=col;
 		}
 
@@ -195,9 +193,8 @@ public virtual void Back(){
 					r[k]=rest[l*3+k];
 				}
 
-				int hl=l;
 				//書く前の半紙と書く半紙の整理（1行ずつ描画してたので、都度取り出しだった）
-				yield return StartCoroutine(Hanshi[hl].DrawSenRyu(s,r));
+				yield return StartCoroutine(Hanshi[l].DrawSenRyu(s,r));
 
 			}
 		}

@@ -145,8 +145,7 @@ public class R_LetterSubMG : MonoBehaviour
 			LINE = Mathf.Min (4, LINE / 2);
 		while (line < LINE)
 		{
-			int discribe = 1;
-			StartCoroutine (DrawLine (List.Id [choice].Text [line], line, discribe));
+			StartCoroutine (DrawLine (List.Id [choice].Text [line], line, 1));
 			while (!lineEnd)
 				yield return null;
 			line++;

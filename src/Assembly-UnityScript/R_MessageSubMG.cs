@@ -143,8 +143,7 @@ public class R_MessageSubMG : MonoBehaviour
                 }
 
                 //日付受信状態
-                int time = this.PR.MessageReceived[j];
-                tmp = JsDataManager.CalcDate(time);
+                tmp = JsDataManager.CalcDate(this.PR.MessageReceived[j]);
                 this.L_d[i].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(tmp[0], "/"), tmp[1]);
 
                 //差出人

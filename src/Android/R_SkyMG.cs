@@ -185,8 +185,7 @@ public class R_SkyMG : MonoBehaviour
  	
 	public void BGM() //BGM
 	{
-		GameObject a = GameObject.FindWithTag("SoundCt");	
-		SoundCtrl SE = a.GetComponent<SoundCtrl>();
+		SoundCtrl SE = GameObject.FindWithTag("SoundCt").GetComponent<SoundCtrl>();
 		StartCoroutine(SE.BGMplay(null,false,0.7f,true,false,true));
 	}
 }

@@ -118,7 +118,6 @@ public class RoomMG : MonoBehaviour
 
 	public IEnumerator GoToBed()
 	{
-		int i=0;
 		while(!Input.GetMouseButtonDown(0)){
 			yield return null;
 		}

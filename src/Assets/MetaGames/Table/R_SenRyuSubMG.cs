@@ -208,7 +208,7 @@ public virtual void Back(){
 			}
 
 
-			for(int i=0;i<9;i++){rest[i]=true;}
+			for(int i=0;i<rest.Length;i++){rest[i]=true;}
 			for(int i=0;i<2;i++){
 				ButtonOn(i,true);
 			}

@@ -99,8 +99,8 @@ public class R_BedMG : MonoBehaviour
 			But[i].color = color;
 			But[i].transform.parent.GetComponent<Button>().interactable = false;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Effect/BlackOut")) as GameObject;
-		WhiteOut component = gameObject.GetComponent<WhiteOut>();
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Effect/BlackOut")) as GameObject;
+		WhiteOut component = obj.GetComponent<WhiteOut>();
 		component.Run(4f);
 		if (noMSX)
 		{
@@ -220,8 +220,8 @@ public class R_BedMG : MonoBehaviour
 		JsDataManager.SaveScene(P);
 		JsDataManager.SaveSceneSub(P2);
 		JsDataManager.SaveSceneR(PR);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Effect/Dream")) as GameObject;
-		Dream js = gameObject.GetComponent<Dream>();
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Effect/Dream")) as GameObject;
+		Dream js = obj.GetComponent<Dream>();
 		yield return new WaitForSeconds(1f);
 		StartCoroutine(js.Run(ly));
 	}

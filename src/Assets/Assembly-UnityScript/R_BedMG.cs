@@ -100,8 +100,7 @@ public class R_BedMG : MonoBehaviour
 			But[i].transform.parent.GetComponent<Button>().interactable = false;
 		}
 		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Effect/BlackOut")) as GameObject;
-		WhiteOut component = obj.GetComponent<WhiteOut>();
-		component.Run(4f);
+		obj.GetComponent<WhiteOut>().Run(4f);
 		if (noMSX)
 		{
 			StartCoroutine(NoMSX());
@@ -176,8 +175,7 @@ public class R_BedMG : MonoBehaviour
 				int num = 0;
 				while (num < charm.Para.Length)
 				{
-					int num2 = charm.Para[num];
-					switch (num2)
+					switch (charm.Para[num])
 					{
 					case 0:
 						P.Confidence += charm.ParaVal[num];

@@ -456,13 +456,11 @@ using Boo.Lang.Runtime;
 		
 		if(on){
 			var col = ButT[b].color;
-			float a = 1;
-			col.a = a;
+			col.a = 1;
 			ButT[b].color = col;
 		} else {
 			var col = ButT[b].color;
-			float a = .25f;
-			col.a = a;
+			col.a = .25f;
 			ButT[b].color = col;
 		}
 	}//public virtual void SetButton(int b, bool on) {}

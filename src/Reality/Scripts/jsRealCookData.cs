@@ -198,7 +198,7 @@ public class ShopItemList : MonoBehaviour{
 	
 	/////アイテムidを全体リストのidに
 	public virtual int RevertItemId(ShopItem item){
-		return CatHead[(int)item.Category] + (int)item.Id;
+		return CatHead[(int)item.Category] + item.Id;
 	}
 	
 }

@@ -261,7 +261,7 @@ using Boo.Lang.Runtime;
 		//調味料正常使用終了メッセージ
 		yield return null;
 		if(shortFlg){	//使い切り判定
-			StartCoroutine( cookT.Draw(ItemList.GetItem(6,Seasoning).Name + "用完了。",.3f) );
+			StartCoroutine( cookT.Draw(ItemList.GetItem((int)BagCat.seasoning,Seasoning).Name + "用完了。",.3f) );
 			SinList[Seasoning].localScale = Vector3.zero;	//消す
 			
 			//クリック待ち

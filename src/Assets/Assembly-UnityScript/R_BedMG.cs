@@ -99,9 +99,8 @@ public class R_BedMG : MonoBehaviour
 			But[i].color = color;
 			But[i].transform.parent.GetComponent<Button>().interactable = false;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Effect/BlackOut")) as GameObject;
-		WhiteOut component = gameObject.GetComponent<WhiteOut>();
-		component.Run(4f);
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Effect/BlackOut")) as GameObject;
+		obj.GetComponent<WhiteOut>().Run(4f);
 		if (noMSX)
 		{
 			StartCoroutine(NoMSX());
@@ -176,8 +175,7 @@ public class R_BedMG : MonoBehaviour
 				int num = 0;
 				while (num < charm.Para.Length)
 				{
-					int num2 = charm.Para[num];
-					switch (num2)
+					switch (charm.Para[num])
 					{
 					case 0:
 						P.Confidence += charm.ParaVal[num];
@@ -220,8 +218,8 @@ public class R_BedMG : MonoBehaviour
 		JsDataManager.SaveScene(P);
 		JsDataManager.SaveSceneSub(P2);
 		JsDataManager.SaveSceneR(PR);
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Effect/Dream")) as GameObject;
-		Dream js = gameObject.GetComponent<Dream>();
+		GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Effect/Dream")) as GameObject;
+		Dream js = obj.GetComponent<Dream>();
 		yield return new WaitForSeconds(1f);
 		StartCoroutine(js.Run(ly));
 	}

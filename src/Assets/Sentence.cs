@@ -18,22 +18,17 @@ public class Sentence : MonoBehaviour {
 	}
  
 	public virtual void ChangeY (float Y) {
-		var ii = Y;
 		var v2 = R.anchoredPosition;
-		var f = ii;
-		v2.y=f;
+		v2.y=Y;
 		R.anchoredPosition=v2;
 	}
         
 	public virtual void Reset () {
-		int ii = 640;
 		var v2 = R.anchoredPosition;
-		var c = 1;
 		var clr = T.color;
-		var ss = ii;
-		v2.x=ss;
+		v2.x=640;
 		R.anchoredPosition=v2;
-		clr.a=c;
+		clr.a=1;
 		T.color=clr;
 		interrupt = false;
 	}
@@ -50,10 +45,8 @@ public class Sentence : MonoBehaviour {
 		}
 		while ((t < 1)) {
 			t += (Time.deltaTime / sec);
-			var ii = Mathf.Lerp(640.0f, x1, t);
 			var v2 = R.anchoredPosition;
-			var f = ii;
-			v2.x=f;
+			v2.x=Mathf.Lerp(640.0f, x1, t);
 			R.anchoredPosition=v2;
 			yield return null;
 		}
@@ -64,10 +57,8 @@ public class Sentence : MonoBehaviour {
 		if (!SEN.cancel) {
 			if ((limit != 0)) {
 				while ((t < 1)) {
-					var ii = Mathf.Lerp(ox, x2, t);
 					var v2 = R.anchoredPosition;
-					var f = ii;
-					v2.x=f;
+					v2.x=Mathf.Lerp(ox, x2, t);
 					R.anchoredPosition=v2;
 					yield return null;
 					t += (Time.deltaTime / limit);
@@ -107,15 +98,11 @@ public class Sentence : MonoBehaviour {
 		pass = true;
 		while ((!(t >= 1.0f) && interrupt)) {
 			t += (Time.deltaTime * 8);
-			var ii = Mathf.Lerp(ox, -680.0f, t);
 			var v2 = R.anchoredPosition;
-			var f = ii;
-			v2.x=f;
+			v2.x=Mathf.Lerp(ox, -680.0f, t);
 			R.anchoredPosition=v2;
-			var ii2 = (1 - (t * 1.5f));
 			var clr = T.color;
-			var f2 = ii2;
-			clr.a=f2;
+			clr.a=1 - (t * 1.5f);
 			T.color=clr;
 			yield return null;
 		}
@@ -126,9 +113,8 @@ public class Sentence : MonoBehaviour {
 	}
         
 	public virtual void SetAlpha ( float a ) {
-		var f = a;
 		var clr = T.color;
-		clr.a=f;
+		clr.a=a;
 		T.color=clr;
 	}
         

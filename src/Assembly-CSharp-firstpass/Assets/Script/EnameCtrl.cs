@@ -26,14 +26,12 @@ public class EnameCtrl : MonoBehaviour
 	}
 	
 	public virtual void Reset (){
-		int a = 1;
 		Color ct = Tex.color;
-		ct.a = a;
+		ct.a = 1;
 		Tex.color = ct;
 
-		int b = 1;
 		ct = hp.color;
-		ct.a = b;
+		ct.a = 1;
 		hp.color = ct;
 
 		imgLoad = false;

@@ -8,8 +8,7 @@ public static class RandomOne
 	}
 
 	public static int StrIndex (string[] str){
-		int idx = Random.Range(0, str.Length);
-		return idx;
+		return Random.Range(0, str.Length);
 	}
 
 	public static int Int (int[] num, bool zero){
@@ -22,8 +21,7 @@ public static class RandomOne
 		if(zero){
 			min = 0;
 		}
-		int idx = Random.Range(min, num.Length);
-		return idx;
+		return Random.Range(min, num.Length);
 	}
 
 	public static int[] Ints (int time, int max){

@@ -415,8 +415,7 @@ public class SentenceCtrl : MonoBehaviour {
 	}
 
 	public virtual float CalcSec(string str){
-		float sec = str.Length / 50f + 0.8f;
-		return sec;
+		return str.Length / 50f + 0.8f;
 	}
 
 }

@@ -66,8 +66,7 @@ public class EventMG : MonoBehaviour
 		int dr = PL2.DramaId;
 		int ly = PL2.Layer;
 		string str = "EventDrama/";
-		int num = dr;
-		switch (num)
+		switch (dr)
 		{
 		default:
 			TYPE = 0;

@@ -18,8 +18,7 @@ public class F_Image : MonoBehaviour
 	}
 	
 	public virtual IEnumerator Effect (){
-		bool flg = !(lerpTime.Length == 0);
-		if(flg){
+		if(!(lerpTime.Length == 0)){
 			if(fadeIO[0]){
 				GrCt.Set (img, new Color(0,0,0,0), ly, position, scale);
 				StartCoroutine(GrCt.Lerp (color, ly, lerpTime[0]));

@@ -14,15 +14,15 @@ public class SP_SetItem : MonoBehaviour
 		} else {
 			int[] rArr = PlaCt.IL.ShopList;
 			int rI;
-			bool reroll = false;
-			while (!reroll) {
+			bool chosen = false;
+			while (!chosen) {
 				rI = RandomOne.Int (rArr, true);
 				if (PlaCt.IL.Id [rI].EffectType == It_Ef.friend) {//Webフレ系は2回目以降は登場しない
 					if (PlaCt.CheckFriend (PlaCt.IL.Id [rI].EffectVal)) {
 						continue;
 					}
 				}
-				reroll = true;
+				chosen = true;
 				PlaCt.P.SceneSub [3] = rI;
 			}
 		}

@@ -345,15 +345,15 @@ public class E_Condition : MonoBehaviour
 				return reverse;
 			}
 		}
-		int[] g = null;
+		int[] dramaEnd = null;
 		for (int b = 0; b < f4_layer.Length; b++)
 		{
 			if (f4_layer[b] == -1)
 			{
 				f4_layer[b] = PL.P2.Layer;
 			}
-			g = PL.P2.GetDramaEnd(f4_layer[b]);
-			if (g[f4_dramaId[b]] == 0)
+			dramaEnd = PL.P2.GetDramaEnd(f4_layer[b]);
+			if (dramaEnd[f4_dramaId[b]] == 0)
 			{
 				return reverse;
 			}

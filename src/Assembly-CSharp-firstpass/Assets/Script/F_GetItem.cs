@@ -9,25 +9,25 @@ public class F_GetItem : MonoBehaviour
 	public int DPcost;
 	
 	public virtual void Effect (){
-		int gp = itemNo;
+		int item = itemNo;
 		int dp = DPcost;
 		PlayerCtrl P3 = GameObject.FindWithTag("Player").GetComponent<PlayerCtrl>();
 		if(useSS != -1)
 		{
-			gp = P3.P.SceneSub[useSS];
+			item = P3.P.SceneSub[useSS];
 		}
-		if(gp < 0)
+		if(item < 0)
 		{
 			int[] DList = P3.IL.DropList;
-			gp = RandomOne.Int(DList,true);
+			item = RandomOne.Int(DList,true);
 		}
 		if(dp == -1){
-			dp = P3.IL.Id[gp].DP;
+			dp = P3.IL.Id[item].DP;
 		}
 		if(dp > 0){
 			P3.ChangeValue1(7, -dp, false, false, true);
 		}
-		P3.GetItem(gp);
+		P3.GetItem(item);
 	}
 	
 	public virtual void Main (){}

@@ -16,7 +16,7 @@ public class E_Panel : MonoBehaviour {
 
 		GameObject panel = Instantiate(Resources.Load("Effect/SelectPanel")) as GameObject;
 		panel.transform.SetParent(PL.transform, false);
-		int i = Mathf.Min(PL.P2.CatEXP / 20 + 1, 10);
+		int count = Mathf.Min(PL.P2.CatEXP / 20 + 1, 10);
 		skills = new int[10];
 		string[] skillText = new string[10];
 
@@ -30,7 +30,7 @@ public class E_Panel : MonoBehaviour {
 			skills[j] = h;
 			skillText[j] = PL.IL.GetSkillName(h);
 			j++;
-			if(j == i) {
+			if(j == count) {
 				break;
 			}
 		}

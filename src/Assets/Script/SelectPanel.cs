@@ -54,7 +54,7 @@ public class SelectPanel : MonoBehaviour
 	public virtual IEnumerator End(int i)
 	{
 		int j = 0;
-		while (j < 10)
+		while (j < names.Length)
 		{
 			names[j].GetComponent<UnityEngine.UI.Button>().interactable = false;
 			j++;
@@ -62,7 +62,7 @@ public class SelectPanel : MonoBehaviour
 		StartCoroutine(MG.Selected(choice));
 		RectTransform rect = names[i].GetComponent<RectTransform>();
 		j = 0;
-		while (j < 10)
+		while (j < names.Length)
 		{
 			if (j == choice)
 			{

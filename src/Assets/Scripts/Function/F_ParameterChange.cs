@@ -18,12 +18,12 @@ public class F_ParameterChange : MonoBehaviour {
 	public int randomAdd;
 
 	public virtual IEnumerator Effect (){
-		PlayerCtrl MG = GameObject.FindWithTag("Player").GetComponent<PlayerCtrl>();
-		SentenceCtrl SEN = MG.SEN;
+		PlayerCtrl PL = GameObject.FindWithTag("Player").GetComponent<PlayerCtrl>();
+		SentenceCtrl SEN = PL.SEN;
 		int add = 0;
-		if (getParameter) add += MG.GetParameter0(getTarget);
+		if (getParameter) add += PL.GetParameter0(getTarget);
 		if (randomEvent && f1_playerParameter.Length == 0)
-			f1_playerParameter = new Pl_para[]{PlayerCtrl.Para[MG.P.SceneSub[useSceneSub]]};
+			f1_playerParameter = new Pl_para[]{PlayerCtrl.Para[PL.P.SceneSub[useSceneSub]]};
 
 		int pa=0;
 		for (int i = 0; i < f1_playerParameter.Length; i++){
@@ -39,11 +39,11 @@ public class F_ParameterChange : MonoBehaviour {
 			else if (p == Pl_para.DreamTime) pa = 6;
 			else if (p == Pl_para.EXP) pa = 8;
 			else if (p == Pl_para.voice) {
-				MG.Voice(f1_value[i]);
+				PL.Voice(f1_value[i]);
 				continue;
 			}
 			else if (p == Pl_para.friend) {
-				MG.GetFriend(f1_value[i]);
+				PL.GetFriend(f1_value[i]);
 				continue;
 			}
 			else Debug.LogError("Check_Pl_para(or Add Parameter on Script)");
@@ -52,23 +52,23 @@ public class F_ParameterChange : MonoBehaviour {
 				if (f1_playerParameter[i] == Pl_para.EXP) {
 					int lv = transform.root.GetComponent<EventTag>().Lv;
 					Debug.Log("Rnd_Lv:"+lv);
-					f1_value[i] = (int)MG.EXPcalc((float)f1_value[i], lv);
+					f1_value[i] = (int)PL.EXPcalc(f1_value[i], lv);
 				}
 			}
 			else add += Random.Range(0,randomAdd);
 
 			f1_value[i] += add;
-			if (f1_playerParameter[i] == Pl_para.HP && dmg)MG.Damage(f1_value[i], percent, true);
-			else MG.ChangeValue1(pa, f1_value[i], percent, true, true);
+			if (f1_playerParameter[i] == Pl_para.HP && dmg)PL.Damage(f1_value[i], percent, true);
+			else PL.ChangeValue1(pa, f1_value[i], percent, true, true);
 			yield return null;
 		}
 		for (int i = 0; i< f2_hideParameter.Length; i++){
 			f2_value[i] += add;
-			MG.ChangeValue2(f2_hideParameter[i], f2_value[i]);
+			PL.ChangeValue2(f2_hideParameter[i], f2_value[i]);
 		}
 		for (int i = 0; i< f3_sceneSub.Length; i++){
 			f3_value[i] += add;
-			MG.ChangeValue3(f3_sceneSub[i], f3_value[i]);
+			PL.ChangeValue3(f3_sceneSub[i], f3_value[i]);
 		}
 	}
 }

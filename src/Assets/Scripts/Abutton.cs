@@ -36,15 +36,15 @@ public class Abutton : MonoBehaviour
 		{
 			0f, 
 			0f, 
-			(float)- 90, 
-			(float)180, 
-			(float)90
+			-90f, 
+			180f, 
+			90f
 		};
 	}
 	public virtual void Start()
 	{
 		Rc = 0.5f;
-		Rd = (float)200;
+		Rd = 200f;
 		oz = Grect[0].position.z;
 	}
 	public virtual void InitY(float y)
@@ -147,7 +147,7 @@ public class Abutton : MonoBehaviour
 					continue;
 				}
 				Grect[i].anchoredPosition = Vector3.Lerp(opos[i], tpos[i], t);
-				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], (float)1), new Vector3(tscal[i], tscal[i], (float)1), t);
+				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], 1f), new Vector3(tscal[i], tscal[i], 1f), t);
 				Vector3 eulerAngles = Grect[i].eulerAngles;
 				eulerAngles.z = Mathf.Lerp(oang[i], tang[i], t);
 				Grect[i].eulerAngles = eulerAngles;
@@ -225,37 +225,37 @@ public class Abutton : MonoBehaviour
 	}
 	public virtual void Flick()
 	{
-		Vector3 a = default(Vector3);
-		Vector2 b = default(Vector2);
-		a = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		a.z = center.z;
-		b = (a - center);
-		bool[] c = AxisCheck(b, (float)2);
-		if (!c[0])
+		Vector3 pos = default(Vector3);
+		Vector2 delta = default(Vector2);
+		pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		pos.z = center.z;
+		delta = (pos - center);
+		bool[] ax = AxisCheck(delta, 2f);
+		if (!ax[0])
 		{
-			int d = default(int);
-			if (c[1])
+			int sl = default(int);
+			if (ax[1])
 			{
-				if (!(b.y <= 0))
+				if (!(delta.y <= 0))
 				{
-					d = 2;
+					sl = 2;
 				}
 				else
 				{
-					d = 4;
+					sl = 4;
 				}
 			}
-			else if (!(b.x <= 0))
+			else if (!(delta.x <= 0))
 			{
-				d = 1;
+				sl = 1;
 			}
 			else
 			{
-				d = 3;
+				sl = 3;
 			}
-			if (But[d])
+			if (But[sl])
 			{
-				StartCoroutine_Auto(Drag(d));
+				StartCoroutine_Auto(Drag(sl));
 				return;
 			}
 		}
@@ -337,7 +337,7 @@ public class Abutton : MonoBehaviour
 				yield break;
 			}
 			lastdis = Mathf.Max(diff, lastdis);
-			t = diff / (float)500;
+			t = diff / 500f;
 			i = 0;
 			for (; i < 5; i++)
 			{
@@ -345,7 +345,7 @@ public class Abutton : MonoBehaviour
 				{
 					continue;
 				}
-				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], (float)1), new Vector3(tscal[i], tscal[i], (float)1), t);
+				Grect[i].localScale = Vector3.Lerp(new Vector3(oscal[i], oscal[i], 1f), new Vector3(tscal[i], tscal[i], 1f), t);
 				Vector3 eulerAngles = Grect[i].eulerAngles;
 				eulerAngles.z = Mathf.Lerp(oang[i], tang[i], t) + angle;
 				Grect[i].eulerAngles = eulerAngles;
@@ -354,7 +354,7 @@ public class Abutton : MonoBehaviour
 					Grect[i].anchoredPosition = Vector3.Lerp(opos[i], tpos[i], t);
 				}
 			}
-			bool[] ax = AxisCheck(delta, (float)2);
+			bool[] ax = AxisCheck(delta, 2f);
 			if (ax[0])
 			{
 				StartCoroutine_Auto(Reset(false));
@@ -474,12 +474,12 @@ public class Abutton : MonoBehaviour
 	{
 		float t = default(float);
 		Vector3 opos = Grect[0].position;
-		Vector3 tpos = opos + Grect[0].up * (float)40;
+		Vector3 tpos = opos + Grect[0].up * 40f;
 		while (t < 1)
 		{
 			t += Time.deltaTime / 0.3f;
 			Grect[0].position = Vector3.Lerp(opos, tpos, t);
-			Grect[0].localScale = new Vector3(1 - t, 1 - t, (float)1);
+			Grect[0].localScale = new Vector3(1 - t, 1 - t, 1f);
 			yield return null;
 		}
 		attack = false;
@@ -488,7 +488,7 @@ public class Abutton : MonoBehaviour
 	{
 		float t = default(float);
 		Vector3 opos = Grect[0].position;
-		float dist = (float)10;
+		float dist = 10f;
 		float sc = -0.25f;
 		if (!up)
 		{
@@ -500,7 +500,7 @@ public class Abutton : MonoBehaviour
 		{
 			t += Time.deltaTime / 0.3f;
 			Grect[0].position = Vector3.Lerp(opos, tpos, t);
-			Grect[0].localScale = new Vector3(1 + t * sc, 1 + t * sc, (float)1);
+			Grect[0].localScale = new Vector3(1 + t * sc, 1 + t * sc, 1f);
 			yield return null;
 		}
 	}
@@ -523,9 +523,9 @@ public class Abutton : MonoBehaviour
 		while (t < 1)
 		{
 			t += Time.deltaTime * 2.4f;
-			Grect[0].localScale = new Vector3(1 + (float)27 * t, 1 + (float)27 * t, (float)1);
+			Grect[0].localScale = new Vector3(1 + 27f * t, 1 + 27f * t, 1f);
 			Vector3 eulerAngles = Grect[0].eulerAngles;
-			eulerAngles.z = t * (float)90;
+			eulerAngles.z = t * 90f;
 			Grect[0].eulerAngles = eulerAngles;
 			Color color = buttonImg[0].color;
 			color.a = 1 - t * 0.05f;
@@ -544,7 +544,7 @@ public class Abutton : MonoBehaviour
 		{
 			t -= Time.deltaTime * 2.4f;
 			Vector3 eulerAngles2 = Grect[0].eulerAngles;
-			eulerAngles2.z = t * (float)90;
+			eulerAngles2.z = t * 90f;
 			Grect[0].eulerAngles = eulerAngles2;
 			yield return null;
 		}
@@ -559,18 +559,18 @@ public class Abutton : MonoBehaviour
 		while (true)
 		{
 			float a = buttonImg[0].color.a;
-			Ro += Rd / (float)20;
+			Ro += Rd / 20f;
 			Rd += Rc;
-			Ptra.Rotate((float)0, (float)0, Ro * Time.deltaTime * a - Rc * (float)10);
+			Ptra.Rotate(0f, 0f, Ro * Time.deltaTime * a - Rc * 10f);
 			if (!(Ro <= 200) && Rc > 0 || !(Ro >= -100) && !(Rc >= 0))
 			{
 				Rc *= -1;
 			}
-			if ((bool)I)
+			if (I)
 			{
 				OnTime += Time.deltaTime;
 			}
-			if (!(OnTime <= (float)7) && !flg)
+			if (!(OnTime <= 7f) && !flg)
 			{
 				I.PL.F_Wait();
 				flg = true;
@@ -580,21 +580,21 @@ public class Abutton : MonoBehaviour
 	}
 	private bool[] AxisCheck(Vector3 d, float capa)
 	{
-		bool[] a = new bool[2];
-		float b = d.x * d.x;
-		float c = d.y * d.y;
-		bool e = c / b < capa;
-		if (e)
+		bool[] ax = new bool[2];
+		float xx = d.x * d.x;
+		float yy = d.y * d.y;
+		bool diagonal = yy / xx < capa;
+		if (diagonal)
 		{
-			e = b / c < capa;
+			diagonal = xx / yy < capa;
 		}
-		a[0] = e;
-		a[1] = b < c;
-		return a;
+		ax[0] = diagonal;
+		ax[1] = xx < yy;
+		return ax;
 	}
 	public virtual void Aset(bool t)
 	{
-		if ((bool)Heart)
+		if (Heart)
 		{
 			StartCoroutine_Auto(Heart.Aset(t));
 		}
